@@ -1,0 +1,14 @@
+using SydaTia.Game;
+using Ixberex;
+using QFramework;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// Declares no members; all behaviour comes from AbstractAnimPanel.
+    /// </summary>
+    public class TopPanel : AbstractAnimPanel
+    {
+        
+    }
+}
