@@ -1,6 +1,5 @@
 using Boo.Lang;
 using DG.Tweening;
-using Log;
 using LitJson;
 using Proyecto26;
 using System;

@@ -128,6 +128,7 @@ namespace Ixberex
 			{
 				//本地累加
 				DataClassHandler<CreditLocalData>.data.DoAdBonus();
+				TSingleton<EventSystem>.S.Send<CreditTaskType>(CreditTaskType.CheckAdShow);
 
 				//服务器
 				TSingleton<CreditServerMgr>.S.MissionSubmit("daily_videoreward", 0, 0, 1);

@@ -49,10 +49,18 @@ public class CreditWithdrawPanel : AbstractPanel
 
         m_BtnReport.gameObject.SetActive(false);
 
+        foreach (Toggle toggle in m_ToggleCashes)
+            toggle.onValueChanged.AddListener(OnTogglePick);
+        m_OriginWarningColor = m_TxtNotEnough.color;
+        m_TxtNotEnough.DOFade(0f, 0f);
     }
 
     protected override void OnPanelOpen(params object[] args)
     {
+        RegisterEvent(CreditEventID.OnCreditPtUpdate, UpdateToken);
+        RegisterEvent(CreditEventID.OnCreditWithdrawInfoFetched, UpdateItems);
+        UpdateToken(0);
+        UpdateItems(0);
     }
 
     private void UpdateToken(int key, params object[] args)

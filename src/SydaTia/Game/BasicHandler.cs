@@ -1,5 +1,4 @@
 using DG.Tweening;
-using QFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

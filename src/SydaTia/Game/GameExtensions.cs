@@ -1,5 +1,4 @@
 using DG.Tweening;
-using QFramework;
 using Ixberex;
 using System.Globalization;
 using UnityEngine;

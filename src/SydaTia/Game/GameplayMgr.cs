@@ -125,12 +125,14 @@ namespace SydaTia.Game
             }
 
             // Saves only when focus is lost; regaining focus does nothing.
+            DataClassHandler<GameData>.data.lastPlayTimeString = CustomExtensions.GetTimeStamp();
             DataClassHandler<GameData>.Save();
         }
 
 
         void OnGameTimeRecord(int count)
         {
+            DataClassHandler<GameData>.data.lastPlayTimeString = CustomExtensions.GetTimeStamp();
             DataClassHandler<GameData>.Save();
         }
 

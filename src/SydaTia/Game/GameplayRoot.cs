@@ -1,6 +1,5 @@
 using Ixberex;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 
 namespace SydaTia.Game

@@ -1,6 +1,5 @@
 using SydaTia.Game;
 using Ixberex;
-using QFramework;
 
 namespace SydaTia.Game
 {

@@ -56,6 +56,7 @@ namespace SydaTia.Game
             m_Id = id;
             m_Handler = handler;
             m_Handler.On_ActionUpdatePrice += OnUpdatePrice;
+            m_BtnUpdater = ButtonUpdater.GetUpdater(handler.data.GetData().buttonUpdater);
 
             // GetButtonState always gives CostCoin.
             buttonState = GetButtonState();

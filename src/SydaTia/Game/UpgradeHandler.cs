@@ -115,7 +115,7 @@ namespace SydaTia.Game
         /// </summary>
         public virtual void ClickButton(ButtonState state = ButtonState.CostCoin)
         {
-
+            TSingleton<MergeMgr>.S.GenNewItem(m_Data.id);
         }
 
         protected virtual void CalculateValue()

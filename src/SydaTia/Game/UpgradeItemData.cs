@@ -34,7 +34,7 @@ namespace SydaTia.Game
         {
             this.SetDirtyRecorder(PlayerInfoMgr.dataDirtyRecorder);
 
-            m_Conf = TDUpgradeItemTable.GetData(id - 1); //这里必须减去1 
+            m_Conf = TDUpgradeItemTable.GetData(id);
             if (m_Conf == null)
             {
                 Log.e("Invalid UpgradeItem:" + id);

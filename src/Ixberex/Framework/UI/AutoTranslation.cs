@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Ixberex
+{
+    /// <summary>
+    /// Sets the Text on its object to the language table's value for m_Key when it starts.
+    /// m_Value holds format arguments for subclasses (a string[] passes as the params object[]).
+    /// </summary>
+    public class AutoTranslation : MonoBehaviour
+    {
+        protected Text m_Text;
+
+        [SerializeField]
+        protected string m_Key;
+
+        [SerializeField]
+        protected string[] m_Value = new string[0];
+
+        protected virtual void Start()
+        {
+            Translate();
+        }
+
+        public virtual void Translate()
+        {
+            if (m_Text == null)
+            {
+                m_Text = GetComponent<Text>();
+            }
+
+            if (m_Text == null)
+            {
+                Log.w("AutoTranslation: no Text on " + gameObject.name);
+                return;
+            }
+
+            m_Text.text = TDLanguageTable.Get(m_Key);
+        }
+    }
+}

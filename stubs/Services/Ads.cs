@@ -1,0 +1,71 @@
+// Stands in for the ads SDK (AdsMgr, AdDisplayer); not rebuilt: an ad "plays" at once and reports back next frame.
+using System;
+using UnityEngine;
+
+namespace Ixberex
+{
+    public class AdsMgr : TSingleton<AdsMgr>
+    {
+        /// <summary>Whether ads are available; a test sets it false to make every ad unavailable.</summary>
+        public bool adReady = true;
+
+        public AdInterface GetAdInterface(string name)
+        {
+            return new AdInterface();
+        }
+    }
+
+    public class AdInterface
+    {
+        public bool isAdReady
+        {
+            get { return AdsMgr.S.adReady; }
+        }
+    }
+
+    /// <summary>
+    /// Builder of one ad show. Show prints "[Ad] show placement tag" and on the next frame calls back
+    /// (true, true, false, placement), or (false, false, false, placement) when AdsMgr.S.adReady is false.
+    /// </summary>
+    public class AdDisplayer
+    {
+        private string m_PlacementID;
+        private bool m_ForceShow;
+        private Action<bool, bool, bool, string> m_Callback;
+
+        public static AdDisplayer Builder()
+        {
+            return new AdDisplayer();
+        }
+
+        public AdDisplayer SetPlacementID(string placementID)
+        {
+            m_PlacementID = placementID;
+            return this;
+        }
+
+        public AdDisplayer SetForceShow(bool forceShow)
+        {
+            m_ForceShow = forceShow;
+            return this;
+        }
+
+        public AdDisplayer SetOnAdShowResultCallback(Action<bool, bool, bool, string> callback)
+        {
+            m_Callback = callback;
+            return this;
+        }
+
+        public void Show(string tag)
+        {
+            bool ready = AdsMgr.S.adReady;
+            Console.WriteLine(ready ? "[Ad] show " + m_PlacementID + " " + tag : "[Ad] not ready " + m_PlacementID + " " + tag);
+            string placement = m_PlacementID;
+            Action<bool, bool, bool, string> callback = m_Callback;
+            if (callback != null)
+            {
+                EngineLoop.Post(() => callback(ready, ready, false, placement));
+            }
+        }
+    }
+}
