@@ -88,7 +88,6 @@ namespace CreditServerStandIn
             public string user;
         }
 
-        private readonly object m_Lock = new object();
         private readonly Dictionary<string, User> m_Users = new Dictionary<string, User>();
         private readonly List<Mission> m_Missions = new List<Mission>();
         private readonly List<WithdrawMission> m_WithdrawMissions = new List<WithdrawMission>();
@@ -137,7 +136,8 @@ namespace CreditServerStandIn
             m_Listener = new HttpListener();
             m_Listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
             m_Listener.Start();
-            m_Thread = new Thread(Serve) { IsBackground = true, Name = "CreditServer" };
+            var listener = m_Listener;
+            m_Thread = new Thread(() => Serve(listener)) { IsBackground = true, Name = "CreditServer" };
             m_Thread.Start();
             Print(string.Format("[server] listening on http://127.0.0.1:{0}/ ({1} missions, {2} withdraw missions)",
                 port, m_Missions.Count, m_WithdrawMissions.Count));
@@ -146,20 +146,10 @@ namespace CreditServerStandIn
         public void Stop()
         {
             if (m_Listener == null)
-            {
                 return;
-            }
-            var listener = m_Listener;
+            m_Listener.Close();
             m_Listener = null;
-            try
-            {
-                listener.Stop();
-                listener.Close();
-            }
-            catch (Exception)
-            {
-            }
-            m_Thread?.Join(2000);
+            m_Thread.Join(2000);
             Print("[server] stopped");
         }
 
@@ -171,9 +161,7 @@ namespace CreditServerStandIn
                 {
                     string path = Path.Combine(dir.FullName, relative);
                     if (File.Exists(path))
-                    {
                         return path;
-                    }
                 }
             }
             return null;
@@ -241,18 +229,14 @@ namespace CreditServerStandIn
 
         // ---------------------------------------------------------------- http
 
-        private void Serve()
+        /// <summary>Answers one request at a time, so the handlers need no lock.</summary>
+        private void Serve(HttpListener listener)
         {
-            while (true)
+            while (listener.IsListening)
             {
                 HttpListenerContext ctx;
                 try
                 {
-                    var listener = m_Listener;
-                    if (listener == null)
-                    {
-                        return;
-                    }
                     ctx = listener.GetContext();
                 }
                 catch (Exception)
@@ -273,17 +257,7 @@ namespace CreditServerStandIn
             Func<Dictionary<string, string>, Reply> route;
             try
             {
-                if (m_Routes.TryGetValue(path, out route))
-                {
-                    lock (m_Lock)
-                    {
-                        reply = route(q);
-                    }
-                }
-                else
-                {
-                    reply = new Reply { status = 404, text = "not found", note = "404" };
-                }
+                reply = m_Routes.TryGetValue(path, out route) ? route(q) : new Reply { status = 404, text = "not found", note = "404" };
             }
             catch (Exception e)
             {
@@ -314,9 +288,7 @@ namespace CreditServerStandIn
             foreach (var pair in query.Split('&'))
             {
                 if (pair.Length == 0)
-                {
                     continue;
-                }
                 int eq = pair.IndexOf('=');
                 string key = Uri.UnescapeDataString((eq >= 0 ? pair.Substring(0, eq) : pair).Replace('+', ' '));
                 q[key] = eq >= 0 ? Uri.UnescapeDataString(pair.Substring(eq + 1).Replace('+', ' ')) : "";
@@ -336,9 +308,7 @@ namespace CreditServerStandIn
             string v = Get(q, key).Trim();
             int n;
             if (v.Length == 0)
-            {
                 return def;
-            }
             return int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out n) ? n : (int?)null;
         }
 
@@ -413,14 +383,10 @@ namespace CreditServerStandIn
         {
             string code = Get(q, "bind_code");
             if (code.Length == 0)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             var old = m_Users.Values.FirstOrDefault(u => u.wechat_openid == code);
             if (old != null)
-            {
                 return UserReply(old, false, "sns login");
-            }
             var user = NewUser(q);
             user.wechat_openid = code;
             user.wechat_appid = Get(q, "app_id");
@@ -439,9 +405,7 @@ namespace CreditServerStandIn
             var user = FindUser(q);
             string code = Get(q, "bind_code");
             if (user == null || code.Length == 0)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             if (m_Users.Values.Any(u => u != user && u.wechat_openid == code))
             {
                 return Fail(CODE_ERR);
@@ -466,9 +430,7 @@ namespace CreditServerStandIn
             var user = FindUser(q);
             string key = Get(q, "key");
             if (user == null || key.Length == 0)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             bool overwritten = user.store.ContainsKey(key);
             user.store[key] = Get(q, "value");
             return new Reply
@@ -483,9 +445,7 @@ namespace CreditServerStandIn
             var user = FindUser(q);
             string key = Get(q, "key");
             if (user == null || key.Length == 0)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             string value;
             user.store.TryGetValue(key, out value);
             return Ok(new Dictionary<string, object> { { "key", key }, { "value", value } }, value == null ? "no " + key : "found " + key);
@@ -501,9 +461,7 @@ namespace CreditServerStandIn
         private Reply MissionInfo(Dictionary<string, string> q)
         {
             if (FindUser(q) == null)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             var list = m_Missions.Select(m => new Dictionary<string, object>
             {
                 { "id", m.id }, { "name", m.name }, { "limit_type", m.limit_type }, { "limit", m.limit },
@@ -546,27 +504,19 @@ namespace CreditServerStandIn
             int? sent = GetInt(q, "bonus", 0);
             int? multiple = GetInt(q, "multiple", 1);
             if (user == null || m == null || sent == null || sent < 0 || multiple == null || multiple < 1)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             double bonus = m.support_client_control ? sent.Value : m.bonus;
             if (bonus > m.bonus_max)
-            {
                 return Fail(CODE_MISSION_BONUS_MAX);
-            }
             if (multiple > 1 && !m.support_multiply)
             {
                 return Fail(CODE_MULTIPLY_UNSUPPORTED);
             }
             if (multiple > m.max_multiply)
-            {
                 return Fail(CODE_MULTIPLY_TOO_BIG);
-            }
             int used = UsedCount(user, m);
             if (used >= m.limit)
-            {
                 return Fail(m.limit_type == "daily" ? CODE_MISSION_DAILY_COUNT : CODE_MISSION_GLOBAL_COUNT);
-            }
             var now = Now;
             var record = new Record
             {
@@ -595,17 +545,13 @@ namespace CreditServerStandIn
             }
             var m = FindMission(record.mission_id);
             if (!m.support_multiply)
-            {
                 return Fail(CODE_MULTIPLY_UNSUPPORTED);
-            }
             if (record.multiply > 1)
             {
                 return Fail(CODE_MULTIPLY_TWICE);
             }
             if (multiple < 2 || multiple > m.max_multiply)
-            {
                 return Fail(CODE_MULTIPLY_TOO_BIG);
-            }
             if (record.bonus <= 0)
             {
                 return Fail(CODE_MULTIPLY_ZERO_BONUS);
@@ -637,9 +583,7 @@ namespace CreditServerStandIn
             var user = FindUser(q);
             int? days = GetInt(q, "days", 1), size = GetInt(q, "page_size", 30), index = GetInt(q, "page_index", 1);
             if (user == null || days == null || size == null || index == null || size < 1 || index < 1)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             DateTime begin;
             var all = RecordsInDays(user, Get(q, "mission_id"), days.Value, out begin);
             var page = all.Skip((index.Value - 1) * size.Value).Take(size.Value).Select(r => new Dictionary<string, object>
@@ -662,9 +606,7 @@ namespace CreditServerStandIn
             string missionId = Get(q, "mission_id");
             int? days = GetInt(q, "days", 1);
             if (user == null || FindMission(missionId) == null || days == null)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             DateTime begin;
             int count = RecordsInDays(user, missionId, days.Value, out begin).Count;
             return Ok(new Dictionary<string, object> { { "mission_id", missionId }, { "days", days.Value }, { "count", count } },
@@ -682,9 +624,7 @@ namespace CreditServerStandIn
         {
             var user = FindUser(q);
             if (user == null)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             var records = m_Withdrawals.Where(w => w.user_id == user.id).Select(w => new Dictionary<string, object>
             {
                 { "id", w.id }, { "user_id", w.user_id }, { "amount", w.amount }, { "coin", w.coin }, { "pay_remark", w.pay_remark },
@@ -706,18 +646,14 @@ namespace CreditServerStandIn
             string missionId = Get(q, "mission_id");
             var w = m_WithdrawMissions.FirstOrDefault(x => x.id == missionId);
             if (user == null || w == null || Get(q, "real_name").Trim().Length == 0 || Get(q, "id_card").Trim().Length == 0)
-            {
                 return Fail(CODE_ERR_PARAM);
-            }
             if (m_Withdrawals.Count(x => x.user_id == user.id && x.mission_id == w.id) >= w.limit)
             {
                 return Fail(CODE_MISSION_GLOBAL_COUNT);
             }
             int need = NeedCoins(w);
             if (user.coin < need)
-            {
                 return Fail(CODE_ERR);
-            }
             user.coin -= need;
             user.cash = Math.Round(user.cash + w.amount, 2);
             user.has_withdrawn = true;

@@ -21,9 +21,7 @@ namespace CreditServerStandIn
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--port" && i + 1 < args.Length && int.TryParse(args[i + 1], out port))
-                {
                     i++;
-                }
                 else if (args[i] == "--config" && i + 1 < args.Length)
                 {
                     config = args[++i];
@@ -75,9 +73,7 @@ namespace CreditServerStandIn
         public static int ReadPort(string configPath)
         {
             if (configPath == null || !File.Exists(configPath))
-            {
                 return 0;
-            }
             try
             {
                 using (var doc = JsonDocument.Parse(File.ReadAllText(configPath)))

@@ -85,24 +85,14 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
-        public static void SetInt(string key, int value)
-        {
-            DeleteKeyQuiet(key);
-            Data.ints[key] = value;
-            Save();
-        }
+        public static void SetInt(string key, int value) => Set(Data.ints, key, value);
+        public static void SetFloat(string key, float value) => Set(Data.floats, key, value);
+        public static void SetString(string key, string value) => Set(Data.strings, key, value ?? "");
 
-        public static void SetFloat(string key, float value)
+        static void Set<T>(Dictionary<string, T> map, string key, T value)
         {
             DeleteKeyQuiet(key);
-            Data.floats[key] = value;
-            Save();
-        }
-
-        public static void SetString(string key, string value)
-        {
-            DeleteKeyQuiet(key);
-            Data.strings[key] = value ?? "";
+            map[key] = value;
             Save();
         }
 

@@ -24,10 +24,8 @@ namespace UnityEngine
             {
                 var list = new List<GameObject>();
                 foreach (GameObject g in s_Objects)
-                {
                     if (!g.m_Destroyed && (object)g.transform.parent == null)
                         list.Add(g);
-                }
                 return list;
             }
         }
@@ -61,10 +59,8 @@ namespace UnityEngine
             foreach (string message in new[] { "Update", "LateUpdate" })
             {
                 foreach (MonoBehaviour b in frame)
-                {
                     if (!b.m_Destroyed && b.m_EnabledCalled && b.m_Started)
                         b.SendMessageInternal(message);
-                }
             }
             ProcessDestroys();
             Time.Advance();
@@ -90,10 +86,8 @@ namespace UnityEngine
         static void SendToLive(Action<MonoBehaviour> send)
         {
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
-            {
                 if (!b.m_Destroyed && b.m_Awoken && b.gameObject.activeInHierarchy)
                     send(b);
-            }
         }
 
         /// <summary>Destroys every scene object (OnDisable/OnDestroy run), clears the queues, Time, Input and the
@@ -101,17 +95,13 @@ namespace UnityEngine
         public static void Reset()
         {
             for (int pass = 0; pass < 5 && s_Objects.Count > 0; pass++)
-            {
                 foreach (GameObject g in s_Objects.ToArray())
                     DestroyNow(g);
-            }
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Pending.Clear();
             Action ignored;
-            while (s_Posts.TryDequeue(out ignored))
-            {
-            }
+            while (s_Posts.TryDequeue(out ignored)) { }
             EventSystems.EventSystem.current = null;
             Time.Reset();
             Input.Reset();
@@ -130,10 +120,8 @@ namespace UnityEngine
                 g.m_InScene = true;
                 s_Objects.Add(g);
                 foreach (Component c in g.m_Components)
-                {
                     if (c is MonoBehaviour)
                         s_Behaviours.Add((MonoBehaviour)c);
-                }
             }
             RefreshTree(root);
         }
@@ -143,10 +131,8 @@ namespace UnityEngine
             foreach (GameObject g in Collect(root))
             {
                 foreach (Component c in g.m_Components.ToArray())
-                {
                     if (c is MonoBehaviour)
                         ((MonoBehaviour)c).RefreshState();
-                }
             }
         }
 
@@ -203,10 +189,8 @@ namespace UnityEngine
                 foreach (bool destroying in new[] { false, true })
                 {
                     foreach (GameObject g in all)
-                    {
                         foreach (Component c in g.m_Components.ToArray())
                             SendDestroyMessage(c as MonoBehaviour, destroying);
-                    }
                 }
                 Transform parent = go.transform.m_Parent;
                 if ((object)parent != null)

@@ -36,16 +36,12 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
@@ -128,10 +124,8 @@ namespace UnityEngine.EventSystems
             if (go == null || !go.activeInHierarchy)
                 return list;
             foreach (Component c in go.GetComponents<Component>())
-            {
                 if (c is T && (!(c is Behaviour) || ((Behaviour)c).isActiveAndEnabled))
                     list.Add((T)(object)c);
-            }
             return list;
         }
     }

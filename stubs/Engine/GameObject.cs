@@ -13,13 +13,9 @@ namespace UnityEngine
         /// <summary>False for prefab templates from Resources.Load: they get no lifecycle until instantiated.</summary>
         internal bool m_InScene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
+        public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name) : this(name, true)
-        {
-        }
+        public GameObject(string name) : this(name, true) { }
 
         internal GameObject(string name, bool inScene)
         {
@@ -78,21 +74,15 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            foreach (Component c in m_Components)
-            {
-                if (c is T)
-                    return (T)(object)c;
-            }
-            return default(T);
+            T[] all = GetComponents<T>();
+            return all.Length > 0 ? all[0] : default(T);
         }
 
         public Component GetComponent(Type type)
         {
             foreach (Component c in m_Components)
-            {
                 if (type.IsInstanceOfType(c))
                     return c;
-            }
             return null;
         }
 
@@ -100,10 +90,8 @@ namespace UnityEngine
         {
             var list = new List<T>();
             foreach (Component c in m_Components)
-            {
                 if (c is T)
                     list.Add((T)(object)c);
-            }
             return list.ToArray();
         }
 
@@ -221,11 +209,11 @@ namespace UnityEngine
             }
         }
 
-        internal void SendMessageInternal(string method) => Invoke(FindMessage(GetType(), method, null), null);
+        internal void SendMessageInternal(string method) => CallMessage(FindMessage(GetType(), method, null), null);
 
-        internal void SendMessageInternal(string method, bool arg) => Invoke(FindMessage(GetType(), method, typeof(bool)), new object[] { arg });
+        internal void SendMessageInternal(string method, bool arg) => CallMessage(FindMessage(GetType(), method, typeof(bool)), new object[] { arg });
 
-        void Invoke(MethodInfo m, object[] args)
+        void CallMessage(MethodInfo m, object[] args)
         {
             if (m == null)
                 return;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 1): UnityEngine.Object, Instantiate (tree cloning), Destroy, plain assets, attributes.
+// Stand-in for the Unity engine (part 1): UnityEngine.Object, Instantiate (tree cloning), Destroy, plain assets, SerializeField.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,10 +74,8 @@ namespace UnityEngine
             GameObject root = CloneTree(srcGo, map);
             root.name = srcGo.name + "(Clone)";
             foreach (var pair in new List<KeyValuePair<object, object>>(map))
-            {
                 if (pair.Key is Component && !(pair.Key is Transform))
                     CopyFields(pair.Key, pair.Value, map);
-            }
 
             Transform src = srcGo.transform, dst = root.transform;
             if (parent != null)
@@ -207,9 +205,7 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj, Time.time + t);
         }
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
+        public static void DontDestroyOnLoad(Object target) { }
     }
 
     public class ScriptableObject : Object
@@ -220,9 +216,7 @@ namespace UnityEngine
     }
 
     /// <summary>Art is absent: a sprite is a blank placeholder with a name.</summary>
-    public class Sprite : Object
-    {
-    }
+    public class Sprite : Object { }
 
     public class AudioClip : Object
     {
@@ -233,9 +227,7 @@ namespace UnityEngine
     {
         private byte[] m_Bytes;
 
-        public TextAsset() : this("")
-        {
-        }
+        public TextAsset() : this("") { }
 
         public TextAsset(string text)
         {
@@ -253,7 +245,5 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
+    public sealed class SerializeField : Attribute { }
 }

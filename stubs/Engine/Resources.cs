@@ -37,10 +37,8 @@ namespace UnityEngine
             foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
             {
                 for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                {
                     if (Directory.Exists(Path.Combine(dir.FullName, "Resources", "Table")))
                         return dir.FullName;
-                }
             }
             return Directory.GetCurrentDirectory();
         }
@@ -150,10 +148,8 @@ namespace UnityEngine
                 }
             }
             if (e.TryGetProperty("children", out v))
-            {
                 foreach (JsonElement child in v.EnumerateArray())
                     Build(child, go.transform, pending, null);
-            }
             return go;
         }
 

@@ -13,9 +13,7 @@ namespace UnityEngine
         internal Quaternion m_LocalRotation = Quaternion.identity;
         internal Vector3 m_LocalScale = Vector3.one;
 
-        internal Transform()
-        {
-        }
+        internal Transform() { }
 
         /// <summary>Setting keeps the world position, like SetParent(value, true).</summary>
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
@@ -132,10 +130,8 @@ namespace UnityEngine
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; (object)t != null; t = t.m_Parent)
-            {
                 if (ReferenceEquals(t, p))
                     return true;
-            }
             return false;
         }
 

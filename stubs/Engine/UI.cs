@@ -116,20 +116,16 @@ namespace UnityEngine.UI
         {
             var list = new List<Toggle>();
             foreach (Toggle t in transform.root.GetComponentsInChildren<Toggle>(true))
-            {
                 if (t.group == this && t.IsActive())
                     list.Add(t);
-            }
             return list;
         }
 
         public void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle t in Toggles())
-            {
                 if (t != toggle)
                     t.isOn = false;
-            }
         }
 
         public bool AnyTogglesOn() => Toggles().Exists(t => t.isOn);

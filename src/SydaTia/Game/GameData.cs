@@ -148,6 +148,7 @@ namespace SydaTia.Game
                 lstUpgradeItemDatas.ForEach(data =>
                 {
                     data.SetDirtyRecorder(m_Recorder);
+                    data.BindConf(false);
                     m_DicUpgradeItems.Add(data.id, data);
                 });
             }

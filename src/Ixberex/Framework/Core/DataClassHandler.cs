@@ -106,7 +106,7 @@ namespace Ixberex
 
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 string tmp = path + ".tmp";
-                File.WriteAllText(tmp, writer.ToString());
+                File.WriteAllText(tmp, writer.ToString().TrimStart());
                 File.Move(tmp, path, true);
 
                 if (recorder != null)
