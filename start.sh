@@ -18,7 +18,7 @@ answers() { (exec 3<>/dev/tcp/127.0.0.1/17380) 2>/dev/null; }
 if answers; then
     echo "start.sh: port 17380 already answers; using that credit server" >&2
 else
-    dotnet stubs/CreditServer/bin/Debug/net10.0/CreditServer.dll >&2 &
+    dotnet stubs/CreditServer/bin/Debug/net10.0/CreditServer.dll --data "$GAME_DATA_DIR/credit_server.json" >&2 &
     server_pid=$!
     trap 'kill "$server_pid" 2>/dev/null || true; wait "$server_pid" 2>/dev/null || true' EXIT
     for i in $(seq 100); do

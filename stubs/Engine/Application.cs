@@ -6,15 +6,15 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
         static string s_PersistentDataPath;
 
-        /// <summary>Settable; default: env GAME_DATA_DIR, else &lt;current dir&gt;/save. Created on demand.</summary>
+        // Settable; default: env GAME_DATA_DIR, else <current dir>/save. Created on demand.
         public static string persistentDataPath
         {
             get
@@ -30,38 +30,38 @@ namespace UnityEngine
             set { s_PersistentDataPath = value; }
         }
 
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
-        public static string identifier { get; set; } = "com.sydatia.merge";
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static bool isPlaying => true;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static string identifier => "com.sydatia.merge";
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url) => Console.WriteLine("[OpenURL] " + url);
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
-    /// <summary>Values live in memory and are written to persistentDataPath/PlayerPrefs.json on every Set.</summary>
+    // Values live in memory and are written to persistentDataPath/PlayerPrefs.json on every Set.
     public static class PlayerPrefs
     {
         class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
         static Store s_Store;
         static string s_File;
 
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
         static Store Data
         {
             get
             {
-                string file = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+                string file = FilePath;
                 if (s_Store == null || s_File != file)
                 {
                     s_File = file;
@@ -82,47 +82,25 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
-        public static void SetInt(string key, int value) => Set(Data.ints, key, value);
-        public static void SetFloat(string key, float value) => Set(Data.floats, key, value);
-        public static void SetString(string key, string value) => Set(Data.strings, key, value ?? "");
-
-        static void Set<T>(Dictionary<string, T> map, string key, T value)
+        public static void SetInt(string key, int value)
         {
-            DeleteKeyQuiet(key);
-            map[key] = value;
+            Data.strings.Remove(key);
+            Data.ints[key] = value;
             Save();
         }
 
-        public static bool HasKey(string key)
+        public static void SetString(string key, string value)
         {
-            Store d = Data;
-            return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            DeleteKeyQuiet(key);
+            Data.ints.Remove(key);
+            Data.strings[key] = value ?? "";
             Save();
         }
 
-        static void DeleteKeyQuiet(string key)
-        {
-            Store d = Data;
-            d.ints.Remove(key);
-            d.floats.Remove(key);
-            d.strings.Remove(key);
-        }
+        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
 
-        public static void Save() => File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Data));
-
-        /// <summary>Forgets the in-memory values; they are read again from the file on next use.</summary>
-        internal static void ClearCache()
-        {
-            s_Store = null;
-            s_File = null;
-        }
+        // Forgets the in-memory values; they are read again from the file on next use.
+        internal static void ClearCache() => s_Store = null;
     }
 }

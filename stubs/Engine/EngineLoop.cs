@@ -5,19 +5,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// Runs the frames. Step(): posted actions, Start (before a behaviour's first Update), Update, LateUpdate,
-    /// then the pending destroys, then Time advances by the fixed step (0.02 s). A behaviour added during a frame
-    /// is started in the next frame. An exception in one behaviour is logged and the frame goes on.
-    /// </summary>
     public static class EngineLoop
     {
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
-        static readonly List<KeyValuePair<Object, float>> s_Pending = new List<KeyValuePair<Object, float>>();
+        static readonly List<Object> s_Pending = new List<Object>();
         static readonly ConcurrentQueue<Action> s_Posts = new ConcurrentQueue<Action>();
 
-        /// <summary>The scene's root objects, in creation order.</summary>
         public static List<GameObject> Roots
         {
             get
@@ -30,9 +24,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Thread-safe: the action runs on the loop at the start of the next Step.</summary>
+        // Thread-safe: the action runs on the loop at the start of the next Step.
         public static void Post(Action action) => s_Posts.Enqueue(action);
 
+        // Posted actions, Start (before a behaviour's first Update), Update, LateUpdate, then the pending destroys.
         public static void Step()
         {
             Action action;
@@ -62,21 +57,22 @@ namespace UnityEngine
                     if (!b.m_Destroyed && b.m_EnabledCalled && b.m_Started)
                         b.SendMessageInternal(message);
             }
-            ProcessDestroys();
-            Time.Advance();
-            Input.EndFrame();
+            while (s_Pending.Count > 0)
+            {
+                Object obj = s_Pending[0];
+                s_Pending.RemoveAt(0);
+                DestroyNow(obj);
+            }
         }
 
-        /// <summary>Runs as many fixed frames as cover the given game time; returns the count.</summary>
-        public static int Run(float seconds)
+        // Runs as many fixed frames as cover the given game time.
+        public static void Run(float seconds)
         {
-            int frames = (int)Math.Ceiling(seconds / Time.c_Step - 1e-4);
+            int frames = (int)Math.Ceiling(seconds / Time.deltaTime - 1e-4);
             for (int i = 0; i < frames; i++)
                 Step();
-            return frames;
         }
 
-        /// <summary>OnApplicationPause(bool) on every live behaviour (awoken, not destroyed, on an active object).</summary>
         public static void Pause(bool pause) => SendToLive(b => b.SendMessageInternal("OnApplicationPause", pause));
 
         public static void Focus(bool focus) => SendToLive(b => b.SendMessageInternal("OnApplicationFocus", focus));
@@ -90,8 +86,7 @@ namespace UnityEngine
                     send(b);
         }
 
-        /// <summary>Destroys every scene object (OnDisable/OnDestroy run), clears the queues, Time, Input and the
-        /// Resources and PlayerPrefs caches.</summary>
+        // Destroys every scene object (OnDisable/OnDestroy run) and clears the queues and the caches.
         public static void Reset()
         {
             for (int pass = 0; pass < 5 && s_Objects.Count > 0; pass++)
@@ -100,16 +95,10 @@ namespace UnityEngine
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Pending.Clear();
-            Action ignored;
-            while (s_Posts.TryDequeue(out ignored)) { }
-            EventSystems.EventSystem.current = null;
-            Time.Reset();
-            Input.Reset();
+            s_Posts.Clear();
             Resources.ClearCache();
             PlayerPrefs.ClearCache();
         }
-
-        // ---- scene bookkeeping used by the engine classes ----
 
         internal static void EnterScene(GameObject root)
         {
@@ -152,175 +141,67 @@ namespace UnityEngine
             return list;
         }
 
-        internal static void ScheduleDestroy(Object obj, float due) => s_Pending.Add(new KeyValuePair<Object, float>(obj, due));
+        internal static void ScheduleDestroy(Object obj) => s_Pending.Add(obj);
 
-        static void ProcessDestroys()
+        static void DestroyNow(Object obj)
         {
-            float now = Time.time;
-            bool any = true;
-            while (any)
-            {
-                any = false;
-                foreach (var p in s_Pending.ToArray())
-                {
-                    if (p.Value <= now)
-                    {
-                        s_Pending.Remove(p);
-                        DestroyNow(p.Key);
-                        any = true;
-                    }
-                }
-            }
-        }
-
-        internal static void DestroyNow(Object obj)
-        {
-            if ((object)obj == null || obj.m_Destroyed)
+            if (obj.m_Destroyed)
                 return;
-            if (obj is Transform)
+            var go = obj as GameObject;
+            if ((object)go == null)
             {
-                Debug.LogError("Destroying the Transform component is not permitted; destroy the GameObject instead.");
-                return;
-            }
-            if (obj is GameObject)
-            {
-                var go = (GameObject)obj;
-                List<GameObject> all = Collect(go);
-                foreach (bool destroying in new[] { false, true })
-                {
-                    foreach (GameObject g in all)
-                        foreach (Component c in g.m_Components.ToArray())
-                            SendDestroyMessage(c as MonoBehaviour, destroying);
-                }
-                Transform parent = go.transform.m_Parent;
-                if ((object)parent != null)
-                {
-                    parent.m_Children.Remove(go.transform);
-                    go.transform.m_Parent = null;
-                }
-                foreach (GameObject g in all)
-                {
-                    g.m_Destroyed = true;
-                    foreach (Component c in g.m_Components)
-                        c.m_Destroyed = true;
-                }
-            }
-            else if (obj is Component)
-            {
-                var c = (Component)obj;
-                SendDestroyMessage(c as MonoBehaviour, false);
-                SendDestroyMessage(c as MonoBehaviour, true);
-                c.m_Destroyed = true;
-                c.gameObject.m_Components.Remove(c);
-            }
-            else
                 obj.m_Destroyed = true;
+                return;
+            }
+            // OnDisable on the whole tree first, then OnDestroy.
+            List<GameObject> all = Collect(go);
+            foreach (GameObject g in all)
+                foreach (Component c in g.m_Components.ToArray())
+                    if (c is MonoBehaviour b && !b.m_Destroyed && b.m_EnabledCalled)
+                    {
+                        b.m_EnabledCalled = false;
+                        b.SendMessageInternal("OnDisable");
+                    }
+            foreach (GameObject g in all)
+                foreach (Component c in g.m_Components.ToArray())
+                    if (c is MonoBehaviour b && !b.m_Destroyed && b.m_Awoken)
+                        b.SendMessageInternal("OnDestroy");
+            Transform parent = go.transform.m_Parent;
+            if ((object)parent != null)
+            {
+                parent.m_Children.Remove(go.transform);
+                go.transform.m_Parent = null;
+            }
+            foreach (GameObject g in all)
+            {
+                g.m_Destroyed = true;
+                foreach (Component c in g.m_Components)
+                    c.m_Destroyed = true;
+            }
             s_Objects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
         }
-
-        /// <summary>OnDisable (first pass) or OnDestroy (second pass) where they are due.</summary>
-        static void SendDestroyMessage(MonoBehaviour b, bool destroying)
-        {
-            if ((object)b == null || b.m_Destroyed)
-                return;
-            if (!destroying && b.m_EnabledCalled)
-            {
-                b.m_EnabledCalled = false;
-                b.SendMessageInternal("OnDisable");
-            }
-            else if (destroying && b.m_Awoken)
-                b.SendMessageInternal("OnDestroy");
-        }
     }
 
-    /// <summary>Fixed frames: deltaTime = 0.02 * timeScale, unscaledDeltaTime = 0.02.</summary>
+    // Fixed frames of 0.02 s.
     public static class Time
     {
-        internal const float c_Step = 0.02f;
-        static double s_Time;
-        static double s_Unscaled;
-
-        public static float timeScale { get; set; } = 1f;
-        public static float deltaTime => c_Step * timeScale;
-        public static float unscaledDeltaTime => c_Step;
-        public static float time => (float)s_Time;
-        public static float unscaledTime => (float)s_Unscaled;
-        public static float realtimeSinceStartup => (float)s_Unscaled;
-        public static int frameCount { get; private set; }
-
-        internal static void Advance()
-        {
-            s_Time += deltaTime;
-            s_Unscaled += c_Step;
-            frameCount++;
-        }
-
-        internal static void Reset()
-        {
-            s_Time = 0;
-            s_Unscaled = 0;
-            frameCount = 0;
-            timeScale = 1f;
-        }
+        public static float deltaTime => 0.02f;
+        public static float unscaledDeltaTime => 0.02f;
     }
 
-    /// <summary>
-    /// Mouse state is set by the player/tests: SetMouse(true) presses, SetMouse(false) releases. A press (or release)
-    /// made between two frames is seen by GetMouseButtonDown (Up) during the next Step only.
-    /// </summary>
+    // The console player has no pointer: no button is ever pressed.
     public static class Input
     {
-        static readonly bool[] s_Held = new bool[3];
-        static readonly bool[] s_Down = new bool[3];
-        static readonly bool[] s_Up = new bool[3];
-
         public static bool multiTouchEnabled { get; set; } = true;
+        public static Vector3 mousePosition => Vector3.zero;
 
-        /// <summary>Screen pixels; settable for the player and tests.</summary>
-        public static Vector3 mousePosition { get; set; }
+        public static bool GetMouseButtonDown(int button) => false;
 
-        public static bool GetMouseButton(int button) => s_Held[button];
-
-        public static bool GetMouseButtonDown(int button) => s_Down[button];
-
-        public static bool GetMouseButtonUp(int button) => s_Up[button];
-
-        public static void SetMouse(bool down) => SetMouseButton(0, down);
-
-        public static void SetMouse(bool down, Vector3 position)
-        {
-            mousePosition = position;
-            SetMouseButton(0, down);
-        }
-
-        public static void SetMouseButton(int button, bool down)
-        {
-            if (s_Held[button] == down)
-                return;
-            s_Held[button] = down;
-            if (down)
-                s_Down[button] = true;
-            else
-                s_Up[button] = true;
-        }
-
-        internal static void EndFrame()
-        {
-            Array.Clear(s_Down, 0, 3);
-            Array.Clear(s_Up, 0, 3);
-        }
-
-        internal static void Reset()
-        {
-            EndFrame();
-            Array.Clear(s_Held, 0, 3);
-            mousePosition = Vector3.zero;
-            multiTouchEnabled = true;
-        }
+        public static bool GetMouseButtonUp(int button) => false;
     }
 
-    /// <summary>Every log goes to stderr.</summary>
+    // Every log goes to stderr.
     public static class Debug
     {
         public static void Log(object message) => Write("[Log] ", message);

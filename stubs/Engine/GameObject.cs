@@ -10,10 +10,8 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal readonly Transform m_Transform;
         internal bool m_ActiveSelf = true;
-        /// <summary>False for prefab templates from Resources.Load: they get no lifecycle until instantiated.</summary>
+        // False for prefab templates from Resources.Load: they get no lifecycle until instantiated.
         internal bool m_InScene;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true) { }
 
@@ -52,14 +50,9 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        /// <summary>On a scene object the new behaviour gets Awake/OnEnable at once (when active).</summary>
+        // On a scene object the new behaviour gets Awake/OnEnable at once (when active).
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                Debug.LogError("Cannot add another Transform to " + name);
-                return null;
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -74,8 +67,10 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            T[] all = GetComponents<T>();
-            return all.Length > 0 ? all[0] : default(T);
+            foreach (Component c in m_Components)
+                if (c is T)
+                    return (T)(object)c;
+            return default(T);
         }
 
         public Component GetComponent(Type type)
@@ -86,22 +81,13 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
+        public T GetComponentInChildren<T>()
         {
-            var list = new List<T>();
-            foreach (Component c in m_Components)
-                if (c is T)
-                    list.Add((T)(object)c);
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
 
-        /// <summary>Depth first, this object first; inactive objects are skipped unless includeInactive.</summary>
+        // Depth first, this object first; inactive objects are skipped unless includeInactive.
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -113,16 +99,19 @@ namespace UnityEngine
         {
             if (!includeInactive && !go.activeInHierarchy)
                 return;
-            list.AddRange(go.GetComponents<T>());
+            foreach (Component c in go.m_Components)
+                if (c is T)
+                    list.Add((T)(object)c);
             foreach (Transform child in go.m_Transform.m_Children)
                 CollectInChildren(child.m_GameObject, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
+        // Active objects only.
+        public T GetComponentInParent<T>()
         {
             for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
             {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy)
+                if (!t.m_GameObject.activeInHierarchy)
                     continue;
                 T found = t.m_GameObject.GetComponent<T>();
                 if (found != null)
@@ -137,20 +126,18 @@ namespace UnityEngine
         [NonSerialized] internal GameObject m_GameObject;
 
         public GameObject gameObject => m_GameObject;
-        public Transform transform => (object)m_GameObject == null ? null : m_GameObject.m_Transform;
+        public Transform transform => m_GameObject.m_Transform;
 
         public override string name
         {
-            get { return (object)m_GameObject == null ? null : m_GameObject.name; }
+            get { return m_GameObject.name; }
             set { m_GameObject.name = value; }
         }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentInParent<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -170,10 +157,10 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => m_Enabled && !m_Destroyed && (object)m_GameObject != null && m_GameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => m_Enabled && !m_Destroyed && m_GameObject.activeInHierarchy;
     }
 
-    /// <summary>Lifecycle messages are found by name through reflection (private allowed, base classes searched).</summary>
+    // Lifecycle messages are found by name through reflection (private allowed, base classes searched).
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool m_Awoken;
@@ -182,10 +169,10 @@ namespace UnityEngine
 
         static readonly Dictionary<(Type, string, Type), MethodInfo> s_Messages = new Dictionary<(Type, string, Type), MethodInfo>();
 
-        /// <summary>Brings Awake / OnEnable / OnDisable in line with the active and enabled state.</summary>
+        // Brings Awake / OnEnable / OnDisable in line with the active and enabled state.
         internal void RefreshState()
         {
-            if (m_Destroyed || (object)m_GameObject == null || !m_GameObject.m_InScene)
+            if (m_Destroyed || !m_GameObject.m_InScene)
                 return;
             if (!m_Awoken)
             {
@@ -231,12 +218,9 @@ namespace UnityEngine
         {
             var key = (type, name, argType);
             MethodInfo found;
-            lock (s_Messages)
-            {
-                if (s_Messages.TryGetValue(key, out found))
-                    return found;
-            }
-            for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (s_Messages.TryGetValue(key, out found))
+                return found;
+            for (Type t = type; found == null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -250,10 +234,7 @@ namespace UnityEngine
                     }
                 }
             }
-            lock (s_Messages)
-            {
-                s_Messages[key] = found;
-            }
+            s_Messages[key] = found;
             return found;
         }
     }

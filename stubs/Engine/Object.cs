@@ -3,35 +3,20 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
-using System.Threading;
 using UnityEngine.Events;
 
 namespace UnityEngine
 {
     public class Object
     {
-        [NonSerialized] private static int s_NextId;
-        [NonSerialized] internal readonly int m_InstanceId = Interlocked.Increment(ref s_NextId);
         [NonSerialized] internal bool m_Destroyed;
         [NonSerialized] private string m_Name;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-        public int GetInstanceID() => m_InstanceId;
-
         public override string ToString() => m_Destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        public override bool Equals(object other)
-        {
-            if (other != null && !(other is Object))
-                return false;
-            return this == (Object)other;
-        }
-
-        public override int GetHashCode() => m_InstanceId;
-
-        /// <summary>A destroyed object compares equal to null, like in Unity.</summary>
+        // A destroyed object compares equal to null, like in Unity.
         public static bool operator ==(Object x, Object y)
         {
             bool xNull = (object)x == null || x.m_Destroyed;
@@ -45,48 +30,22 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o != null;
 
-        // ---- Instantiate ----
+        public static GameObject Instantiate(GameObject original) => Clone(original, null);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, true);
+        public static GameObject Instantiate(GameObject original, Transform parent) => Clone(original, parent);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Clone(original, parent, worldPositionStays);
-
-        static Object Clone(Object original, Transform parent, bool worldPositionStays)
+        static GameObject Clone(GameObject original, Transform parent)
         {
-            if (original == null)
-                throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject srcGo = original as GameObject;
-            if (srcGo == null && original is Component)
-                srcGo = ((Component)original).gameObject;
-            if (srcGo == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                map[original] = copy;
-                CopyFields(original, copy, map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-
-            GameObject root = CloneTree(srcGo, map);
-            root.name = srcGo.name + "(Clone)";
+            GameObject root = CloneTree(original, map);
+            root.name = original.name + "(Clone)";
             foreach (var pair in new List<KeyValuePair<object, object>>(map))
                 if (pair.Key is Component && !(pair.Key is Transform))
                     CopyFields(pair.Key, pair.Value, map);
 
-            Transform src = srcGo.transform, dst = root.transform;
+            Transform src = original.transform, dst = root.transform;
             if (parent != null)
-            {
                 dst.AttachRaw(parent);
-                if (worldPositionStays)
-                {
-                    dst.position = src.position;
-                    dst.rotation = src.rotation;
-                }
-            }
             else
             {
                 dst.m_LocalPosition = src.position;
@@ -95,7 +54,7 @@ namespace UnityEngine
             }
             if (parent == null || parent.gameObject.m_InScene)
                 EngineLoop.EnterScene(root);
-            return original is GameObject ? root : (Object)map[original];
+            return root;
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
@@ -123,8 +82,8 @@ namespace UnityEngine
             return go;
         }
 
-        /// <summary>Copies every instance field (except [NonSerialized], delegates and UnityEvents, which stay fresh),
-        /// re-pointing references to objects of the cloned tree at their clones.</summary>
+        // Copies the instance fields (not [NonSerialized], delegates or UnityEvents), re-pointing references into
+        // the cloned tree at their clones.
         static void CopyFields(object src, object dst, Dictionary<object, object> map)
         {
             for (Type t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
@@ -140,6 +99,7 @@ namespace UnityEngine
             }
         }
 
+        // False for other reference types: the clone keeps its own new value.
         static bool TryRemap(object v, Dictionary<object, object> map, out object result)
         {
             result = v;
@@ -179,69 +139,32 @@ namespace UnityEngine
                 result = nl;
                 return true;
             }
-            bool serializable = t.IsDefined(typeof(SerializableAttribute), false);
-            bool system = t.Namespace != null && (t.Namespace == "System" || t.Namespace.StartsWith("System.", StringComparison.Ordinal));
-            if (serializable && !system && !(v is Delegate) && !(v is UnityEventBase))
-            {
-                object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
-                map[v] = copy;
-                CopyFields(v, copy, map);
-                result = copy;
-                return true;
-            }
             return false;
         }
 
-        // ---- Destroy ----
-
-        /// <summary>Destroyed at the end of the current frame (EngineLoop.Step).</summary>
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-
-        public static void Destroy(Object obj, float t)
+        // Destroyed at the end of the current frame (EngineLoop.Step).
+        public static void Destroy(Object obj)
         {
-            if ((object)obj == null || obj.m_Destroyed)
-                return;
-            EngineLoop.ScheduleDestroy(obj, Time.time + t);
+            if ((object)obj != null && !obj.m_Destroyed)
+                EngineLoop.ScheduleDestroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target) { }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+    public class ScriptableObject : Object { }
 
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
-    }
-
-    /// <summary>Art is absent: a sprite is a blank placeholder with a name.</summary>
+    // Art is absent: a sprite is a blank placeholder with a name.
     public class Sprite : Object { }
-
-    public class AudioClip : Object
-    {
-        public float length => 0f;
-    }
 
     public class TextAsset : Object
     {
-        private byte[] m_Bytes;
-
-        public TextAsset() : this("") { }
-
-        public TextAsset(string text)
-        {
-            m_Bytes = System.Text.Encoding.UTF8.GetBytes(text ?? "");
-        }
-
         internal TextAsset(byte[] bytes)
         {
-            m_Bytes = bytes;
+            this.bytes = bytes;
         }
 
-        public byte[] bytes => m_Bytes;
-        public string text => System.Text.Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
-        public override string ToString() => text;
+        public byte[] bytes { get; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (part 3): Transform (hierarchy, local and world position, rotation, scale).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -15,22 +14,15 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        /// <summary>Setting keeps the world position, like SetParent(value, true).</summary>
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
 
         public Transform root => (object)m_Parent == null ? this : m_Parent.root;
 
-        public void SetParent(Transform p) => SetParent(p, true);
-
-        public void SetParent(Transform p, bool worldPositionStays)
+        // Keeps the world position, rotation and scale.
+        public void SetParent(Transform p)
         {
             if (ReferenceEquals(p, m_Parent))
                 return;
-            if ((object)p != null && p.IsChildOf(this))
-            {
-                Debug.LogError("Cannot parent " + name + " under its own child " + p.name);
-                return;
-            }
             Vector3 wp = position;
             Quaternion wr = rotation;
             Vector3 ws = lossyScale;
@@ -43,12 +35,9 @@ namespace UnityEngine
             }
             if ((object)p != null)
                 AttachRaw(p);
-            if (worldPositionStays)
-            {
-                position = wp;
-                rotation = wr;
-                m_LocalScale = (object)p == null ? ws : Div(ws, p.lossyScale);
-            }
+            position = wp;
+            rotation = wr;
+            m_LocalScale = (object)p == null ? ws : Div(ws, p.lossyScale);
             if ((object)p != null && p.gameObject.m_InScene && !go.m_InScene)
                 EngineLoop.EnterScene(go);
             else if (go.m_InScene && wasActive != go.activeInHierarchy)
@@ -85,13 +74,13 @@ namespace UnityEngine
 
         public Vector3 lossyScale => (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
-        public Vector3 TransformPoint(Vector3 p)
+        Vector3 TransformPoint(Vector3 p)
         {
             Vector3 r = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + m_LocalPosition;
             return (object)m_Parent == null ? r : m_Parent.TransformPoint(r);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        Vector3 InverseTransformPoint(Vector3 p)
         {
             if ((object)m_Parent != null)
                 p = m_Parent.InverseTransformPoint(p);
@@ -104,29 +93,20 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => m_Children[index];
 
-        /// <summary>Child by name or by "A/B" path; inactive children are found too.</summary>
-        public Transform Find(string n)
+        // Child by "A/B" path; inactive children are found too.
+        public Transform Find(string path)
         {
             Transform cur = this;
-            foreach (string part in n.Split('/'))
+            foreach (string part in path.Split('/'))
             {
-                Transform next = null;
-                foreach (Transform c in cur.m_Children)
-                {
-                    if (c.name == part)
-                    {
-                        next = c;
-                        break;
-                    }
-                }
-                if ((object)next == null)
+                cur = cur.m_Children.Find(c => c.name == part);
+                if ((object)cur == null)
                     return null;
-                cur = next;
             }
             return cur;
         }
 
-        /// <summary>True for the transform itself too.</summary>
+        // True for the transform itself too.
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; (object)t != null; t = t.m_Parent)
@@ -147,7 +127,5 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     }
 }

@@ -7,30 +7,28 @@ namespace EZCameraShake
 {
     public class CameraShakeInstance
     {
-        public float Magnitude;
-        public float Roughness;
         public float ScaleMagnitude = 1f;
         public float ScaleRoughness = 1f;
         public Vector3 PositionInfluence;
         public Vector3 RotationInfluence;
         public bool DeleteOnInactive = true;
+        // A one-shot's fade out time, once fully in.
+        internal float fadeOutTime = -1f;
 
+        private float m_Magnitude;
+        private float m_Roughness;
         private float m_Fade;
-        private float m_FadeTarget = 1f;
+        private float m_FadeTarget;
         private float m_FadeSpeed;
-        private float m_FadeOutTime = -1f;
         private float m_Tick;
-        private float m_Seed;
 
         public CameraShakeInstance(float magnitude, float roughness, float fadeInTime)
         {
-            Magnitude = magnitude;
-            Roughness = roughness;
-            m_Seed = (float)new System.Random().NextDouble() * 1000f;
+            m_Magnitude = magnitude;
+            m_Roughness = roughness;
             StartFadeIn(fadeInTime);
         }
 
-        /// <summary>Faded out and not fading in again.</summary>
         public bool isInactive
         {
             get { return m_Fade <= 0f && m_FadeTarget <= 0f; }
@@ -46,31 +44,18 @@ namespace EZCameraShake
         {
             m_FadeTarget = 0f;
             m_FadeSpeed = time > 0f ? 1f / time : float.MaxValue;
-            m_FadeOutTime = -1f;
+            fadeOutTime = -1f;
         }
 
-        /// <summary>A one-shot instance: fades in, then out over fadeOutTime once fully in.</summary>
-        internal void FadeOutWhenIn(float fadeOutTime)
-        {
-            m_FadeOutTime = fadeOutTime;
-        }
-
-        /// <summary>Advances the fade and the noise; returns the noise in -1..1 scaled by magnitude and fade.</summary>
+        // Advances the fade and returns the noise scaled by magnitude and fade.
         internal Vector3 UpdateShake(float dt)
         {
             m_Fade = m_Fade < m_FadeTarget ? Math.Min(m_FadeTarget, m_Fade + m_FadeSpeed * dt) : Math.Max(m_FadeTarget, m_Fade - m_FadeSpeed * dt);
-            if (m_Fade >= 1f && m_FadeOutTime >= 0f)
-            {
-                StartFadeOut(m_FadeOutTime);
-            }
-            m_Tick += dt * Roughness * ScaleRoughness;
-            float amount = Magnitude * ScaleMagnitude * m_Fade;
-            return new Vector3(Noise(m_Tick, m_Seed), Noise(m_Tick, m_Seed + 37f), Noise(m_Tick, m_Seed + 71f)) * amount;
-        }
-
-        private static float Noise(float t, float seed)
-        {
-            return (float)(0.6 * Math.Sin(t * 1.7 + seed) + 0.4 * Math.Sin(t * 3.1 + seed * 1.3));
+            if (m_Fade >= 1f && fadeOutTime >= 0f)
+                StartFadeOut(fadeOutTime);
+            m_Tick += dt * m_Roughness * ScaleRoughness;
+            float amount = m_Magnitude * ScaleMagnitude * m_Fade;
+            return new Vector3((float)Math.Sin(m_Tick * 1.7), (float)Math.Sin(m_Tick * 2.3 + 1), (float)Math.Sin(m_Tick * 3.1 + 2)) * amount;
         }
     }
 
@@ -84,22 +69,13 @@ namespace EZCameraShake
         private List<CameraShakeInstance> m_Instances = new List<CameraShakeInstance>();
         private Vector3 m_PosOffset;
         private Vector3 m_RotOffset;
-        private bool m_HasOffset;
+        private bool m_Shaking;
 
         private void Awake()
         {
             Instance = this;
         }
 
-        private void OnDestroy()
-        {
-            if (Instance == this)
-            {
-                Instance = null;
-            }
-        }
-
-        /// <summary>A sustained shake that stays until faded out (and is kept while DeleteOnInactive is false).</summary>
         public CameraShakeInstance StartShake(float magnitude, float roughness, float fadeInTime)
         {
             CameraShakeInstance shake = new CameraShakeInstance(magnitude, roughness, fadeInTime);
@@ -112,39 +88,33 @@ namespace EZCameraShake
         public CameraShakeInstance ShakeOnce(float magnitude, float roughness, float fadeInTime, float fadeOutTime)
         {
             CameraShakeInstance shake = StartShake(magnitude, roughness, fadeInTime);
-            shake.DeleteOnInactive = true;
-            shake.FadeOutWhenIn(fadeOutTime);
+            shake.fadeOutTime = fadeOutTime;
             return shake;
         }
 
-        /// <summary>Moves the transform from its rest pose (the pose less last frame's offset) by the summed shakes.</summary>
+        // Moves the transform from its rest pose by the summed shakes.
         private void LateUpdate()
         {
-            Vector3 pos = new Vector3(0f, 0f, 0f);
-            Vector3 rot = new Vector3(0f, 0f, 0f);
-            bool active = false;
-            for (int i = m_Instances.Count - 1; i >= 0; --i)
+            Vector3 pos = Vector3.zero;
+            Vector3 rot = Vector3.zero;
+            bool shaking = false;
+            foreach (CameraShakeInstance shake in m_Instances.ToArray())
             {
-                CameraShakeInstance shake = m_Instances[i];
                 Vector3 noise = shake.UpdateShake(Time.deltaTime);
                 if (shake.isInactive && shake.DeleteOnInactive)
-                {
-                    m_Instances.RemoveAt(i);
-                    continue;
-                }
-                active |= !shake.isInactive;
+                    m_Instances.Remove(shake);
+                shaking |= !shake.isInactive;
                 pos += Mul(noise, shake.PositionInfluence);
                 rot += Mul(noise, shake.RotationInfluence);
             }
-            if (!active && !m_HasOffset)
+            if (shaking || m_Shaking)
             {
-                return;
+                transform.localPosition = transform.localPosition - m_PosOffset + pos;
+                transform.localEulerAngles = transform.localEulerAngles - m_RotOffset + rot;
+                m_PosOffset = pos;
+                m_RotOffset = rot;
+                m_Shaking = shaking;
             }
-            transform.localPosition = transform.localPosition - m_PosOffset + pos;
-            transform.localEulerAngles = transform.localEulerAngles - m_RotOffset + rot;
-            m_PosOffset = pos;
-            m_RotOffset = rot;
-            m_HasOffset = active;
         }
 
         private static Vector3 Mul(Vector3 a, Vector3 b)

@@ -8,7 +8,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Linear,
         OutQuad,
         InOutCubic,
     }
@@ -16,28 +15,21 @@ namespace DG.Tweening
     public enum LoopType
     {
         Restart,
-        Yoyo,
         Incremental,
     }
 
     public enum RotateMode
     {
-        Fast,
         FastBeyond360,
     }
 
-    /// <summary>
-    /// One running tween over a few float channels. Start values are read when the tween starts
-    /// (after its delay); the runner advances it by Time.deltaTime each frame.
-    /// </summary>
+    // Tweens float channels from their values at its start (after the delay) to the end values.
     public class Tween
     {
-        private Component m_Target;
-        private GameObject m_Owner;
+        internal GameObject owner;
+        internal bool killed;
         private Func<float[]> m_Getter;
         private Action<float[]> m_Setter;
-        private float[] m_End;
-        private bool m_ShortAngles;
         private float[] m_Start;
         private float[] m_Change;
         private float m_Duration;
@@ -45,29 +37,24 @@ namespace DG.Tweening
         private float m_Elapsed;
         private int m_Loops = 1;
         private int m_LoopsDone;
-        private bool m_Backward;
         private LoopType m_LoopType;
         private Ease m_Ease = Ease.OutQuad;
         private Action m_OnUpdate;
         private Action m_OnComplete;
-        private bool m_Started;
-        private bool m_Killed;
 
-        internal Tween(Component target, Func<float[]> getter, Action<float[]> setter, float[] end, float duration, bool shortAngles = false)
+        internal Tween(Component target, Func<float[]> getter, Action<float[]> setter, float[] end, float duration)
         {
-            m_Target = target;
-            m_Owner = target.gameObject;
+            owner = target.gameObject;
             m_Getter = getter;
             m_Setter = setter;
-            m_End = end;
+            m_Change = end;
             m_Duration = duration;
-            m_ShortAngles = shortAngles;
             DOTweenRunner.Add(this);
         }
 
         internal bool isDead
         {
-            get { return m_Killed || m_Target == null; }
+            get { return killed || owner == null; }
         }
 
         public Tween OnUpdate(Action action)
@@ -94,21 +81,12 @@ namespace DG.Tweening
             return this;
         }
 
+        // loops -1: forever.
         public Tween SetLoops(int loops, LoopType loopType = LoopType.Restart)
         {
             m_Loops = loops;
             m_LoopType = loopType;
             return this;
-        }
-
-        internal void Kill()
-        {
-            m_Killed = true;
-        }
-
-        internal bool BelongsTo(Component target)
-        {
-            return ReferenceEquals(m_Target, target) || ReferenceEquals(m_Owner, target.gameObject);
         }
 
         internal void Step(float dt)
@@ -117,26 +95,20 @@ namespace DG.Tweening
             {
                 m_Delay -= dt;
                 if (m_Delay > 0)
-                {
                     return;
-                }
                 dt = -m_Delay;
             }
-            if (!m_Started)
+            if (m_Start == null)
             {
-                m_Started = true;
+                // m_Change held the end values until now.
                 m_Start = m_Getter();
-                m_Change = new float[m_Start.Length];
                 for (int i = 0; i < m_Start.Length; ++i)
-                {
-                    m_Change[i] = m_ShortAngles ? DeltaAngle(m_Start[i], m_End[i]) : m_End[i] - m_Start[i];
-                }
+                    m_Change[i] -= m_Start[i];
             }
             m_Elapsed += dt;
             bool complete = false;
             while (m_Elapsed >= m_Duration)
             {
-                Apply(1f);
                 ++m_LoopsDone;
                 if (m_Loops >= 0 && m_LoopsDone >= m_Loops || m_Duration <= 0)
                 {
@@ -147,80 +119,33 @@ namespace DG.Tweening
                 if (m_LoopType == LoopType.Incremental)
                 {
                     for (int i = 0; i < m_Start.Length; ++i)
-                    {
                         m_Start[i] += m_Change[i];
-                    }
-                }
-                else if (m_LoopType == LoopType.Yoyo)
-                {
-                    m_Backward = !m_Backward;
                 }
             }
-            if (!complete)
-            {
-                Apply(m_Elapsed / m_Duration);
-            }
-            if (m_OnUpdate != null)
-            {
-                m_OnUpdate();
-            }
-            if (complete)
-            {
-                m_Killed = true;
-                if (m_OnComplete != null)
-                {
-                    m_OnComplete();
-                }
-            }
-        }
-
-        private void Apply(float t)
-        {
-            float e = Evaluate(m_Ease, m_Backward ? 1f - t : t);
+            float e = Evaluate(complete ? 1f : m_Elapsed / m_Duration);
             float[] value = new float[m_Start.Length];
             for (int i = 0; i < value.Length; ++i)
-            {
                 value[i] = m_Start[i] + m_Change[i] * e;
-            }
             m_Setter(value);
-        }
-
-        private static float Evaluate(Ease ease, float t)
-        {
-            switch (ease)
+            if (m_OnUpdate != null)
+                m_OnUpdate();
+            if (complete)
             {
-                case Ease.Linear:
-                    return t;
-                case Ease.InOutCubic:
-                    if (t < 0.5f)
-                    {
-                        return 4f * t * t * t;
-                    }
-                    float u = 2f * t - 2f;
-                    return 0.5f * u * u * u + 1f;
-                default:
-                    return t * (2f - t);
+                killed = true;
+                if (m_OnComplete != null)
+                    m_OnComplete();
             }
         }
 
-        private static float DeltaAngle(float from, float to)
+        private float Evaluate(float t)
         {
-            float d = (to - from) % 360f;
-            if (d > 180f)
-            {
-                d -= 360f;
-            }
-            else if (d < -180f)
-            {
-                d += 360f;
-            }
-            return d;
+            if (m_Ease == Ease.OutQuad)
+                return t * (2f - t);
+            return t < 0.5f ? 4f * t * t * t : 1f + 4f * (t - 1f) * (t - 1f) * (t - 1f);
         }
     }
 
-    /// <summary>
-    /// Hidden behaviour on a "[DOTween]" object that advances every live tween each frame.
-    /// </summary>
+    // Advances every live tween each frame.
     internal class DOTweenRunner : MonoBehaviour
     {
         private static DOTweenRunner s_Runner;
@@ -232,42 +157,29 @@ namespace DG.Tweening
             {
                 s_Tweens.Clear();
                 GameObject go = new GameObject("[DOTween]");
-                UnityEngine.Object.DontDestroyOnLoad(go);
                 s_Runner = go.AddComponent<DOTweenRunner>();
             }
             s_Tweens.Add(tween);
         }
 
-        internal static int Kill(Component target)
+        internal static void Kill(GameObject owner)
         {
-            int count = 0;
             foreach (Tween tween in s_Tweens)
-            {
-                if (!tween.isDead && tween.BelongsTo(target))
-                {
-                    tween.Kill();
-                    ++count;
-                }
-            }
-            return count;
+                tween.killed |= ReferenceEquals(tween.owner, owner);
         }
 
         private void Update()
         {
-            float dt = Time.deltaTime;
             foreach (Tween tween in s_Tweens.ToArray())
             {
-                if (tween.isDead)
-                {
-                    continue;
-                }
                 try
                 {
-                    tween.Step(dt);
+                    if (!tween.isDead)
+                        tween.Step(Time.deltaTime);
                 }
                 catch (Exception e)
                 {
-                    tween.Kill();
+                    tween.killed = true;
                     Debug.LogException(e);
                 }
             }
@@ -277,10 +189,10 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // Turns beyond 360 degrees.
+        public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            return new Tween(target, () => V3(target.eulerAngles), v => target.eulerAngles = new Vector3(v[0], v[1], v[2]),
-                V3(endValue), duration, mode == RotateMode.Fast);
+            return new Tween(target, () => V3(target.eulerAngles), v => target.eulerAngles = new Vector3(v[0], v[1], v[2]), V3(endValue), duration);
         }
 
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
@@ -317,13 +229,11 @@ namespace DG.Tweening
             return new Tween(target, () => new float[] { target.orthographicSize }, v => target.orthographicSize = v[0], new float[] { endValue }, duration);
         }
 
-        /// <summary>
-        /// Kills the tweens of this component and of every other component of its GameObject
-        /// (callers kill an Image's rotation that was started on its transform).
-        /// </summary>
-        public static int DOKill(this Component target)
+        // Kills the tweens of all components of its GameObject.
+        public static void DOKill(this Component target)
         {
-            return target == null ? 0 : DOTweenRunner.Kill(target);
+            if (target != null)
+                DOTweenRunner.Kill(target.gameObject);
         }
 
         private static float[] V3(Vector3 v)

@@ -1,5 +1,4 @@
-// Stands in for DoozyUI: UIElement and the UIEffect fields the game sets; registration is only recorded.
-using System.Collections.Generic;
+// Stands in for DoozyUI: UIElement and the UIEffect fields the game sets; there is no UI manager to register with.
 using UnityEngine;
 
 namespace DoozyUI
@@ -10,9 +9,6 @@ namespace DoozyUI
 
     public class UIEffect : MonoBehaviour
     {
-        /// <summary>Effects that called RegisterToUIManager.</summary>
-        public static readonly List<UIEffect> registered = new List<UIEffect>();
-
         public UIElement targetUIElement;
         public bool useCustomOrderInLayer;
         public bool useCustomSortingLayerName;
@@ -21,10 +17,6 @@ namespace DoozyUI
 
         public void RegisterToUIManager()
         {
-            if (!registered.Contains(this))
-            {
-                registered.Add(this);
-            }
         }
     }
 }

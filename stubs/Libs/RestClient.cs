@@ -26,52 +26,16 @@ namespace Proyecto26
         public string Text;
     }
 
-    /// <summary>
-    /// A promise that settles once; handlers added later run at once. Each Then/Catch returns the
-    /// next promise of the chain, so a Catch gets what the Then before it threw.
-    /// </summary>
+    // Then/Catch return the next promise of the chain (a Catch gets what the Then before it threw); they are
+    // added before it settles on a later frame.
     public class Promise
     {
-        private int m_State;
-        private Exception m_Error;
-        private List<Action> m_Listeners = new List<Action>();
-
-        private protected bool isRejected
-        {
-            get { return m_State == 2; }
-        }
-
-        private protected Exception error
-        {
-            get { return m_Error; }
-        }
+        private protected event Action<Exception> settled;
 
         internal void Settle(Exception error)
         {
-            if (m_State != 0)
-            {
-                return;
-            }
-            m_State = error == null ? 1 : 2;
-            m_Error = error;
-            List<Action> listeners = m_Listeners;
-            m_Listeners = null;
-            foreach (Action listener in listeners)
-            {
-                listener();
-            }
-        }
-
-        private protected void OnSettled(Action listener)
-        {
-            if (m_State == 0)
-            {
-                m_Listeners.Add(listener);
-            }
-            else
-            {
-                listener();
-            }
+            if (settled != null)
+                settled(error);
         }
 
         private protected static Exception Run(Action action)
@@ -90,7 +54,7 @@ namespace Proyecto26
         public Promise Catch(Action<Exception> onRejected)
         {
             Promise next = new Promise();
-            OnSettled(() => next.Settle(isRejected ? Run(() => onRejected(m_Error)) : null));
+            settled += error => next.Settle(error == null ? null : Run(() => onRejected(error)));
             return next;
         }
     }
@@ -108,22 +72,19 @@ namespace Proyecto26
         public Promise Then(Action<T> onResolved)
         {
             Promise next = new Promise();
-            OnSettled(() => next.Settle(isRejected ? error : Run(() => onResolved(m_Value))));
+            settled += error => next.Settle(error ?? Run(() => onResolved(m_Value)));
             return next;
         }
     }
 
     public static class RestClient
     {
-        /// <summary>Requests still waiting for their answer; an answered request's callbacks are already queued for the next frame.</summary>
+        // Requests without an answer yet.
         public static int pending;
 
-        private static readonly HttpClient s_Client = new HttpClient { Timeout = System.Threading.Timeout.InfiniteTimeSpan };
+        private static readonly HttpClient s_Client = new HttpClient();
 
-        /// <summary>
-        /// Sends on a background task; the promise settles on the main thread through EngineLoop.Post.
-        /// Any HTTP answer resolves it (StatusCode and Error set); a failed connection or timeout rejects it.
-        /// </summary>
+        // An answer resolves the promise (Error set unless 2xx); a failed connection or a timeout rejects it.
         public static Promise<ResponseHelper> Request(RequestHelper options)
         {
             Promise<ResponseHelper> promise = new Promise<ResponseHelper>();
@@ -133,13 +94,9 @@ namespace Proyecto26
                 EngineLoop.Post(() =>
                 {
                     if (task.IsFaulted)
-                    {
                         promise.Settle(task.Exception.GetBaseException());
-                    }
                     else
-                    {
                         promise.Resolve(task.Result);
-                    }
                 });
                 Interlocked.Decrement(ref pending);
             });
@@ -149,26 +106,16 @@ namespace Proyecto26
         private static async Task<ResponseHelper> Send(RequestHelper options)
         {
             string uri = options.Uri;
-            if (options.Params != null && options.Params.Count > 0)
+            if (options.Params != null)
             {
-                List<string> query = new List<string>();
                 foreach (KeyValuePair<string, string> kv in options.Params)
-                {
-                    query.Add(Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value ?? ""));
-                }
-                uri += (uri.Contains("?") ? "&" : "?") + string.Join("&", query);
+                    uri += (uri.Contains("?") ? "&" : "?") + Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value ?? "");
             }
-            using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(options.Method ?? "GET"), uri))
-            using (CancellationTokenSource cts = new CancellationTokenSource())
+            using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(options.Method), uri))
+            using (CancellationTokenSource cts = new CancellationTokenSource(TimeSpan.FromSeconds(options.Timeout > 0 ? options.Timeout : 100)))
             {
                 if (options.BodyString != null)
-                {
-                    request.Content = new StringContent(options.BodyString, Encoding.UTF8, options.ContentType ?? "text/plain");
-                }
-                if (options.Timeout > 0)
-                {
-                    cts.CancelAfter(TimeSpan.FromSeconds(options.Timeout));
-                }
+                    request.Content = new StringContent(options.BodyString, Encoding.UTF8, options.ContentType);
                 try
                 {
                     using (HttpResponseMessage response = await s_Client.SendAsync(request, cts.Token))
@@ -177,9 +124,7 @@ namespace Proyecto26
                         result.StatusCode = (long)response.StatusCode;
                         result.Text = await response.Content.ReadAsStringAsync(cts.Token);
                         if (!response.IsSuccessStatusCode)
-                        {
                             result.Error = "HTTP/1.1 " + result.StatusCode + " " + response.ReasonPhrase;
-                        }
                         return result;
                     }
                 }

@@ -6,7 +6,7 @@ namespace Ixberex
 {
     public class AdsMgr : TSingleton<AdsMgr>
     {
-        /// <summary>Whether ads are available; a test sets it false to make every ad unavailable.</summary>
+        // False makes every ad unavailable.
         public bool adReady = true;
 
         public AdInterface GetAdInterface(string name)
@@ -23,14 +23,11 @@ namespace Ixberex
         }
     }
 
-    /// <summary>
-    /// Builder of one ad show. Show prints "[Ad] show placement tag" and on the next frame calls back
-    /// (true, true, false, placement), or (false, false, false, placement) when AdsMgr.S.adReady is false.
-    /// </summary>
+    // Show prints "[Ad] show placement tag" and on the next frame calls back (true, true, false, placement),
+    // or (false, false, false, placement) when AdsMgr.S.adReady is false.
     public class AdDisplayer
     {
         private string m_PlacementID;
-        private bool m_ForceShow;
         private Action<bool, bool, bool, string> m_Callback;
 
         public static AdDisplayer Builder()
@@ -46,7 +43,6 @@ namespace Ixberex
 
         public AdDisplayer SetForceShow(bool forceShow)
         {
-            m_ForceShow = forceShow;
             return this;
         }
 

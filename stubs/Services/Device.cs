@@ -7,7 +7,7 @@ namespace Ixberex
     {
         private const string KEY = "DeviceID";
 
-        /// <summary>A stable id kept in PlayerPrefs, made once from a new Guid.</summary>
+        // A stable id kept in PlayerPrefs, made once from a new Guid.
         public static string Get()
         {
             string id = UnityEngine.PlayerPrefs.GetString(KEY, "");
@@ -23,10 +23,7 @@ namespace Ixberex
 
 namespace UnityEngine
 {
-    /// <summary>
-    /// No Java here: object results are new AndroidJavaObjects, "versionCode" is the app's version
-    /// code 1, anything else is the default value.
-    /// </summary>
+    // No Java here: object results are new AndroidJavaObjects, "versionCode" is 1, anything else the default value.
     public class AndroidJavaObject
     {
         private const int VERSION_CODE = 1;

@@ -11,14 +11,13 @@ namespace Ixberex
 
     public class WeShareMgr : TSingleton<WeShareMgr>
     {
-        /// <summary>Raised with the open id when a login succeeds.</summary>
         public static event Action<string> OnLoginSuccess;
 
         public void Init()
         {
         }
 
-        /// <summary>Prints "[WeChat] login" and raises OnLoginSuccess with "wx_" + device id on the next frame.</summary>
+        // Raises OnLoginSuccess with "wx_" + device id on the next frame.
         public void Login(LoginType type)
         {
             Console.WriteLine("[WeChat] login");

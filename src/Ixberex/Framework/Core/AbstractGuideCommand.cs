@@ -1,8 +1,7 @@
+using UnityEngine;
+
 namespace Ixberex
 {
-    /// <summary>
-    /// One step of a guide: SetParam, then Start, later Finish.
-    /// </summary>
     public abstract class AbstractGuideCommand
     {
         public abstract void SetParam(object[] param);
@@ -20,5 +19,10 @@ namespace Ixberex
         protected abstract void OnStart();
 
         protected abstract void OnFinish(bool forceClean);
+    }
+
+    public interface IUINodeFinder
+    {
+        Transform FindNode(bool search);
     }
 }

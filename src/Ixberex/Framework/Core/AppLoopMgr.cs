@@ -2,9 +2,13 @@ using System;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Frame hook for plain classes (onUpdate each Update) and the source of the engine events.
-    /// </summary>
+    public enum EngineEventID
+    {
+        OnApplicationPauseChange = 1,
+        OnApplicationFocusChange,
+        OnApplicationQuit,
+    }
+
     public class AppLoopMgr : TMonoSingleton<AppLoopMgr>
     {
         public Action onUpdate;

@@ -2,16 +2,11 @@ using System.Text;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Short display of big numbers: up to 9999 as is, then one decimal (cut, not rounded) with a
-    /// unit: 12345 -> "12.3K", 1200000 -> "1.2M", then B, T, aa, ab ... zz; 12000 -> "12K".
-    /// </summary>
     public static class BigIntToShortHelper
     {
         public enum ShortType
         {
             ShortLine,
-            Full,
         }
 
         private static readonly string[] UNITS = { "", "K", "M", "B", "T" };
@@ -19,11 +14,6 @@ namespace Ixberex
         public static string BigToShortString(BigInteger value, string suffix, ShortType type)
         {
             string text = value == null ? "0" : value.ToString();
-            if (suffix == null)
-            {
-                suffix = "";
-            }
-
             string sign = "";
             if (text.StartsWith("-"))
             {
@@ -31,7 +21,7 @@ namespace Ixberex
                 text = text.Substring(1);
             }
 
-            if (type == ShortType.Full || text.Length <= 4)
+            if (text.Length <= 4)
             {
                 return sign + text + suffix;
             }
@@ -51,9 +41,6 @@ namespace Ixberex
             return sb.ToString();
         }
 
-        /// <summary>
-        /// Unit of 1000^group.
-        /// </summary>
         static string GetUnit(int group)
         {
             if (group < UNITS.Length)

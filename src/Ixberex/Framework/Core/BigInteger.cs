@@ -4,11 +4,7 @@ using NumBigInteger = System.Numerics.BigInteger;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Whole number of any size (coins, prices, points). Text is decimal; "" or null parse as 0.
-    /// A null operand counts as 0 in arithmetic and comparisons.
-    /// </summary>
-    public class BigInteger : IComparable<BigInteger>, IEquatable<BigInteger>
+    public class BigInteger
     {
         private readonly NumBigInteger m_Value;
 
@@ -58,9 +54,6 @@ namespace Ixberex
             return ReferenceEquals(a, null) ? NumBigInteger.Zero : a.m_Value;
         }
 
-        /// <summary>
-        /// The value as a short, held at short.MinValue / short.MaxValue when out of range.
-        /// </summary>
         public static short ToInt16(BigInteger value)
         {
             NumBigInteger v = V(value);
@@ -75,11 +68,6 @@ namespace Ixberex
             }
 
             return (short)v;
-        }
-
-        public static implicit operator BigInteger(int value)
-        {
-            return new BigInteger(value);
         }
 
         public static implicit operator BigInteger(long value)
@@ -124,14 +112,9 @@ namespace Ixberex
 
         public static bool operator ==(BigInteger a, BigInteger b)
         {
-            if (ReferenceEquals(a, b))
-            {
-                return true;
-            }
-
             if (ReferenceEquals(a, null) || ReferenceEquals(b, null))
             {
-                return false;
+                return ReferenceEquals(a, b);
             }
 
             return a.m_Value == b.m_Value;
@@ -142,19 +125,9 @@ namespace Ixberex
             return !(a == b);
         }
 
-        public int CompareTo(BigInteger other)
-        {
-            return m_Value.CompareTo(V(other));
-        }
-
-        public bool Equals(BigInteger other)
-        {
-            return !ReferenceEquals(other, null) && m_Value == other.m_Value;
-        }
-
         public override bool Equals(object obj)
         {
-            return Equals(obj as BigInteger);
+            return this == obj as BigInteger;
         }
 
         public override int GetHashCode()

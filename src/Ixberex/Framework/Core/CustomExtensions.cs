@@ -1,5 +1,7 @@
 using System;
 using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,10 +11,7 @@ namespace Ixberex
     {
         private const string DATE_FORMAT = "yyyy-MM-dd";
 
-        /// <summary>
-        /// Days since the date stored under key (at least 1) when today is another day, and stores
-        /// today; 0 when the stored date is today. A first call counts as a new day.
-        /// </summary>
+        // Days since the date stored under key (a first call counts 1) and stores today; 0 when it is today.
         public static int CheckIsNewDay(string key)
         {
             DateTime today = DateTime.Now.Date;
@@ -36,17 +35,11 @@ namespace Ixberex
             return days;
         }
 
-        /// <summary>
-        /// Milliseconds since 1970-01-01 UTC.
-        /// </summary>
         public static string GetTimeStamp()
         {
             return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString(CultureInfo.InvariantCulture);
         }
 
-        /// <summary>
-        /// Seconds since 1970-01-01 UTC.
-        /// </summary>
         public static string GetTimeStampUni()
         {
             return DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture);
@@ -57,13 +50,17 @@ namespace Ixberex
             return "default";
         }
 
-        /// <summary>
-        /// A new instance of the type with that full name (any loaded assembly), or null with an error
-        /// log when there is no such type or it is not a T.
-        /// </summary>
         public static T CreateHandler<T>(this string fullTypeName) where T : class
         {
-            Type type = FindType(fullTypeName);
+            Type type = null;
+            if (!string.IsNullOrEmpty(fullTypeName))
+            {
+                foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    type = type ?? assembly.GetType(fullTypeName);
+                }
+            }
+
             if (type == null || !typeof(T).IsAssignableFrom(type))
             {
                 Log.e("CreateHandler: no type " + fullTypeName + " of " + typeof(T).Name);
@@ -81,31 +78,6 @@ namespace Ixberex
             }
         }
 
-        static Type FindType(string fullTypeName)
-        {
-            if (string.IsNullOrEmpty(fullTypeName))
-            {
-                return null;
-            }
-
-            Type type = Type.GetType(fullTypeName);
-            if (type != null)
-            {
-                return type;
-            }
-
-            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                type = assembly.GetType(fullTypeName);
-                if (type != null)
-                {
-                    return type;
-                }
-            }
-
-            return null;
-        }
-
         public static T AddMissingComponent<T>(this GameObject go) where T : Component
         {
             T com = go.GetComponent<T>();
@@ -117,9 +89,6 @@ namespace Ixberex
             return com;
         }
 
-        /// <summary>
-        /// Sets the layer of the object and of everything under it.
-        /// </summary>
         public static void SetAllLayer(this GameObject go, int layer)
         {
             go.layer = layer;
@@ -142,9 +111,6 @@ namespace Ixberex
             return (T)Enum.Parse(typeof(T), value.Trim());
         }
 
-        /// <summary>
-        /// The toggle of the group that is on, or null.
-        /// </summary>
         public static Toggle GetActive(this ToggleGroup group)
         {
             foreach (Toggle toggle in group.ActiveToggles())
@@ -153,6 +119,32 @@ namespace Ixberex
             }
 
             return null;
+        }
+    }
+
+    public static class EncryptUtil
+    {
+        public static string Md532(string source)
+        {
+            return Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(source ?? "")));
+        }
+    }
+
+    public static class RandomHelper
+    {
+        public static int Range(int min, int max)
+        {
+            if (max <= min)
+            {
+                return min;
+            }
+
+            return UnityEngine.Random.Range(min, max);
+        }
+
+        public static float Range(float min, float max)
+        {
+            return UnityEngine.Random.Range(min, max);
         }
     }
 }

@@ -1,36 +1,28 @@
 using System;
+using System.Globalization;
 using System.IO;
 using LitJson;
 using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Keeps one save of type T in Application.persistentDataPath/&lt;typeof(T).Name&gt;.json (LitJson,
-    /// public fields and readable public properties).
-    /// </summary>
     public class DataClassHandler<T> where T : IDataClass, new()
     {
         protected static T m_Data;
 
         private static int m_AutoSaveTimer = -1;
 
-        private const float AUTO_SAVE_SECONDS = 5f;
-
         public static T data
         {
             get { return m_Data; }
         }
 
-        public static string GetSavePath()
+        static string GetSavePath()
         {
             return Path.Combine(Application.persistentDataPath, typeof(T).Name + ".json");
         }
 
-        /// <summary>
-        /// Reads the file; a missing or unreadable file gives a new T with InitWithEmptyData.
-        /// OnDataLoadFinish runs in both cases.
-        /// </summary>
+        // A missing or unreadable file gives a new T with InitWithEmptyData; OnDataLoadFinish runs in both cases.
         public static void Load()
         {
             DataJsonTypes.Register();
@@ -79,9 +71,6 @@ namespace Ixberex
             }
         }
 
-        /// <summary>
-        /// Writes the file when the data is dirty or force is true, then clears the dirty flag.
-        /// </summary>
         public static void Save(bool force = true)
         {
             if (m_Data == null)
@@ -120,9 +109,6 @@ namespace Ixberex
             }
         }
 
-        /// <summary>
-        /// Saves dirty data every 5 s of game time and when the application quits.
-        /// </summary>
         public static void EnableAutoSave()
         {
             if (m_AutoSaveTimer > 0)
@@ -130,7 +116,7 @@ namespace Ixberex
                 TMonoSingleton<Timer>.S.Cancel(m_AutoSaveTimer);
             }
 
-            m_AutoSaveTimer = TMonoSingleton<Timer>.S.Post2Really(OnAutoSave, AUTO_SAVE_SECONDS, -1);
+            m_AutoSaveTimer = TMonoSingleton<Timer>.S.Post2Really(OnAutoSave, 5f, -1);
             TSingleton<EventSystem>.S.Register(EngineEventID.OnApplicationQuit, OnApplicationQuit);
         }
 
@@ -142,6 +128,37 @@ namespace Ixberex
         static void OnApplicationQuit(int key, params object[] args)
         {
             Save(false);
+        }
+    }
+
+    static class DataJsonTypes
+    {
+        private static bool m_Registered = false;
+
+        public static void Register()
+        {
+            if (m_Registered)
+            {
+                return;
+            }
+
+            m_Registered = true;
+
+            JsonMapper.RegisterExporter<EInt>((v, w) => w.Write((int)v));
+            JsonMapper.RegisterImporter<int, EInt>(v => (EInt)v);
+            JsonMapper.RegisterImporter<long, EInt>(v => (EInt)(int)v);
+            JsonMapper.RegisterImporter<double, EInt>(v => (EInt)(int)v);
+
+            JsonMapper.RegisterExporter<EFloat>((v, w) => w.Write((double)(float)v));
+            JsonMapper.RegisterImporter<int, EFloat>(v => (EFloat)(float)v);
+            JsonMapper.RegisterImporter<long, EFloat>(v => (EFloat)(float)v);
+            JsonMapper.RegisterImporter<double, EFloat>(v => (EFloat)(float)v);
+
+            JsonMapper.RegisterExporter<BigInteger>((v, w) => w.Write(v.ToString()));
+            JsonMapper.RegisterImporter<string, BigInteger>(v => new BigInteger(v));
+            JsonMapper.RegisterImporter<int, BigInteger>(v => new BigInteger(v));
+            JsonMapper.RegisterImporter<long, BigInteger>(v => new BigInteger(v));
+            JsonMapper.RegisterImporter<double, BigInteger>(v => new BigInteger(v.ToString("R", CultureInfo.InvariantCulture)));
         }
     }
 }

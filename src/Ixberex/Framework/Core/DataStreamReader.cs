@@ -1,16 +1,10 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Reads a table file: UTF-8 text, tab-separated, first line the column names, one row a line;
-    /// empty lines are skipped. A row is walked with MoreFieldOnRow (the next column index, -1 at the
-    /// row's end, after which the next call starts the next row) and the Read* calls read the
-    /// current cell; cells that are not read are simply passed.
-    /// </summary>
+    // MoreFieldOnRow gives the next column index, -1 at the row's end (the next call starts the next row).
     public class DataStreamReader
     {
         private readonly string[] m_Heads;
@@ -64,9 +58,6 @@ namespace Ixberex
             return m_Rows.Count;
         }
 
-        /// <summary>
-        /// One entry per file column: the code the table gives that column name, or -1.
-        /// </summary>
         public int[] GetFieldIndex(Dictionary<string, int> heads)
         {
             int[] index = new int[m_Heads.Length];

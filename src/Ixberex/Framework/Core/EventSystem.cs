@@ -5,21 +5,11 @@ namespace Ixberex
 {
     public delegate void OnEvent(int key, params object[] args);
 
-    /// <summary>
-    /// Event bus keyed by enum values. A key is its enum type plus its value, so equal values of two
-    /// enums never meet. Handlers get the value as int and the sent args.
-    /// </summary>
+    // Event bus keyed by enum type plus value, so equal values of two enums never meet.
     public class EventSystem : TSingleton<EventSystem>
     {
         private readonly Dictionary<EventKey, List<OnEvent>> m_Handlers = new Dictionary<EventKey, List<OnEvent>>();
 
-        public EventSystem()
-        {
-        }
-
-        /// <summary>
-        /// Adds the handler once; registering the same handler again does nothing.
-        /// </summary>
         public bool Register<T>(T key, OnEvent handler)
         {
             if (handler == null)
@@ -53,18 +43,12 @@ namespace Ixberex
         public void UnRegister<T>(T key, OnEvent handler)
         {
             List<OnEvent> list;
-            if (handler == null || !m_Handlers.TryGetValue(EventKey.Of(key), out list))
+            if (handler != null && m_Handlers.TryGetValue(EventKey.Of(key), out list))
             {
-                return;
+                list.Remove(handler);
             }
-
-            list.Remove(handler);
         }
 
-        /// <summary>
-        /// Calls every handler registered when the send starts; returns false when there was none.
-        /// A handler that throws is logged and the others still run.
-        /// </summary>
         public bool Send<T>(T key, params object[] args)
         {
             EventKey k = EventKey.Of(key);
@@ -79,12 +63,11 @@ namespace Ixberex
                 args = new object[0];
             }
 
-            OnEvent[] handlers = list.ToArray();
-            for (int i = 0; i < handlers.Length; i++)
+            foreach (OnEvent handler in list.ToArray())
             {
                 try
                 {
-                    handlers[i](k.value, args);
+                    handler(k.value, args);
                 }
                 catch (Exception e)
                 {
@@ -111,11 +94,6 @@ namespace Ixberex
             public bool Equals(EventKey other)
             {
                 return type == other.type && value == other.value;
-            }
-
-            public override bool Equals(object obj)
-            {
-                return obj is EventKey && Equals((EventKey)obj);
             }
 
             public override int GetHashCode()

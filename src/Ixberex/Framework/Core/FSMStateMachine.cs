@@ -1,12 +1,69 @@
+using System;
+using System.Collections.Generic;
+
 namespace Ixberex
 {
+    public abstract class FSMState<T>
+    {
+        public virtual void Enter(T owner)
+        {
+        }
+
+        public virtual void Execute(T owner, float deltaTime)
+        {
+        }
+
+        public virtual void Exit(T owner)
+        {
+        }
+    }
+
     /// <summary>
-    /// Runs one current state for its owner: SetCurrentStateByID exits the old state and enters the
-    /// new one; UpdateState executes the current one.
+    /// Makes states by id from registered creators; with alwaysNew each GetState makes a fresh state.
     /// </summary>
+    public class FSMStateFactory<T>
+    {
+        private bool m_AlwaysNew;
+        private Dictionary<int, Func<FSMState<T>>> m_Creators = new Dictionary<int, Func<FSMState<T>>>();
+        private Dictionary<int, FSMState<T>> m_States = new Dictionary<int, FSMState<T>>();
+
+        public FSMStateFactory(bool alwaysNew)
+        {
+            m_AlwaysNew = alwaysNew;
+        }
+
+        public void RegisterState(int id, Func<FSMState<T>> creator)
+        {
+            m_Creators[id] = creator;
+            m_States.Remove(id);
+        }
+
+        public FSMState<T> GetState(int id)
+        {
+            FSMState<T> state;
+            if (!m_AlwaysNew && m_States.TryGetValue(id, out state))
+            {
+                return state;
+            }
+
+            Func<FSMState<T>> creator;
+            if (!m_Creators.TryGetValue(id, out creator))
+            {
+                return null;
+            }
+
+            state = creator();
+            if (!m_AlwaysNew)
+            {
+                m_States[id] = state;
+            }
+            return state;
+        }
+    }
+
     public class FSMStateMachine<T>
     {
-        private readonly T m_Owner;
+        private T m_Owner;
         private FSMState<T> m_CurrentState;
 
         public FSMStateFactory<T> stateFactory;
@@ -29,7 +86,6 @@ namespace Ixberex
             {
                 m_CurrentState.Exit(m_Owner);
             }
-
             m_CurrentState = next;
             m_CurrentState.Enter(m_Owner);
             return true;

@@ -2,9 +2,6 @@ using System;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Log lines to stderr: "[I] ...", "[W] ...", "[E] ...". With args the message is a format string.
-    /// </summary>
     public static class Log
     {
         public static void i(object msg, params object[] args)

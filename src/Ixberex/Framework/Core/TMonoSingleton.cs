@@ -2,10 +2,20 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Behaviour singleton: S finds the component in the scene or creates a GameObject named after T
-    /// holding it; OnSingletonInit runs once per instance.
-    /// </summary>
+    public abstract class MonoSingleton : MonoBehaviour
+    {
+        public static bool isApplicationQuit = false;
+
+        public virtual void OnSingletonInit()
+        {
+        }
+
+        protected virtual void OnApplicationQuit()
+        {
+            isApplicationQuit = true;
+        }
+    }
+
     public abstract class TMonoSingleton<T> : MonoSingleton where T : TMonoSingleton<T>
     {
         private static T m_Instance;
@@ -26,7 +36,11 @@ namespace Ixberex
                     }
 
                     m_Instance = instance;
-                    instance.InitSingleton();
+                    if (!instance.m_SingletonInited)
+                    {
+                        instance.m_SingletonInited = true;
+                        instance.OnSingletonInit();
+                    }
                 }
 
                 return m_Instance;
@@ -37,12 +51,7 @@ namespace Ixberex
         {
             foreach (GameObject root in EngineLoop.Roots)
             {
-                if (root == null)
-                {
-                    continue;
-                }
-
-                T com = root.GetComponentInChildren<T>();
+                T com = root == null ? null : root.GetComponentInChildren<T>();
                 if (com != null)
                 {
                     return com;
@@ -50,17 +59,6 @@ namespace Ixberex
             }
 
             return null;
-        }
-
-        void InitSingleton()
-        {
-            if (m_SingletonInited)
-            {
-                return;
-            }
-
-            m_SingletonInited = true;
-            OnSingletonInit();
         }
     }
 }

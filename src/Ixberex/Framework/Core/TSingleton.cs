@@ -1,8 +1,5 @@
 namespace Ixberex
 {
-    /// <summary>
-    /// Plain singleton: S is created on first use, then OnSingletonInit runs once.
-    /// </summary>
     public abstract class TSingleton<T> where T : TSingleton<T>, new()
     {
         private static T m_Instance;
@@ -12,24 +9,16 @@ namespace Ixberex
         {
             get
             {
-                if (m_Instance == null)
+                lock (m_Lock)
                 {
-                    lock (m_Lock)
+                    if (m_Instance == null)
                     {
-                        if (m_Instance == null)
-                        {
-                            m_Instance = new T();
-                            m_Instance.OnSingletonInit();
-                        }
+                        m_Instance = new T();
                     }
                 }
 
                 return m_Instance;
             }
-        }
-
-        public virtual void OnSingletonInit()
-        {
         }
     }
 }

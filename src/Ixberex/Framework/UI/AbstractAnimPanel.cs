@@ -3,10 +3,6 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// A panel that scales in when it opens (0.8 to 1 over 0.2 s) and, through HideSelfWithAnim,
-    /// scales out to 0 over 0.2 s before OnPanelHideComplete.
-    /// </summary>
     public abstract class AbstractAnimPanel : AbstractPanel
     {
         private const float ANIM_TIME = 0.2f;

@@ -4,28 +4,14 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Base of every panel that UIMgr opens. UIMgr calls OnUIInit once per instance, then
-    /// OnPanelOpen and OnOpen on every open, and OnClose when it closes.
-    /// </summary>
     public abstract class AbstractPanel : MonoBehaviour
     {
-        private class EventEntry
-        {
-            public object key;
-            public OnEvent handler;
-            public Action unRegister;
-        }
-
         private object m_UIID;
         private bool m_IsClosed;
-        private List<EventEntry> m_Events;
+        private List<KeyValuePair<object, OnEvent>> m_Events;
         private List<AbstractPanel> m_DependPanels;
         private List<AbstractPanel> m_DependOwners;
 
-        /// <summary>
-        /// The id the panel was opened with (a value of the enum it was registered with).
-        /// </summary>
         public object uiID
         {
             get { return m_UIID; }
@@ -52,30 +38,14 @@ namespace Ixberex
         {
         }
 
-        /// <summary>
-        /// Registers on the event system; unregistered when the panel closes. Registering the same
-        /// key and handler again (a panel opened again) is ignored.
-        /// </summary>
         protected void RegisterEvent<T>(T key, OnEvent handler)
         {
-            if (m_Events == null)
+            KeyValuePair<object, OnEvent> entry = new KeyValuePair<object, OnEvent>(key, handler);
+            if (!m_Events.Contains(entry))
             {
-                m_Events = new List<EventEntry>();
+                TSingleton<EventSystem>.S.Register(key, handler);
+                m_Events.Add(entry);
             }
-            for (int i = 0; i < m_Events.Count; i++)
-            {
-                if (m_Events[i].key.Equals(key) && m_Events[i].handler == handler)
-                {
-                    return;
-                }
-            }
-
-            TSingleton<EventSystem>.S.Register(key, handler);
-            EventEntry entry = new EventEntry();
-            entry.key = key;
-            entry.handler = handler;
-            entry.unRegister = () => TSingleton<EventSystem>.S.UnRegister(key, handler);
-            m_Events.Add(entry);
         }
 
         public void CloseSelfPanel()
@@ -83,18 +53,12 @@ namespace Ixberex
             TMonoSingleton<UIMgr>.S.ClosePanel(this);
         }
 
-        /// <summary>
-        /// Opens that panel just under this one; it closes when this panel (and every other panel
-        /// that depends on it) has closed.
-        /// </summary>
+        // Opens that panel just under this one; it closes when every panel depending on it has closed.
         protected void OpenDependPanel<T>(T uiId, int order = -1, Action<AbstractPanel> listener = null)
         {
             TMonoSingleton<UIMgr>.S.OpenDependPanel(this, uiId, listener);
         }
 
-        /// <summary>
-        /// No sprite art here: a blank placeholder named as asked.
-        /// </summary>
         public Sprite FindSprite(string spriteName)
         {
             Sprite sprite = new Sprite();
@@ -105,8 +69,7 @@ namespace Ixberex
         internal void DoInit(object uiId)
         {
             m_UIID = uiId;
-            m_IsClosed = false;
-            m_Events = new List<EventEntry>();
+            m_Events = new List<KeyValuePair<object, OnEvent>>();
             m_DependPanels = new List<AbstractPanel>();
             m_DependOwners = new List<AbstractPanel>();
             OnUIInit();
@@ -126,17 +89,18 @@ namespace Ixberex
             m_IsClosed = true;
             OnClose();
 
-            for (int i = 0; i < m_Events.Count; i++)
+            // The event system keys by the value's own enum type, so the boxed key unregisters it.
+            foreach (KeyValuePair<object, OnEvent> entry in m_Events)
             {
-                m_Events[i].unRegister();
+                TSingleton<EventSystem>.S.UnRegister(entry.Key, entry.Value);
             }
             m_Events.Clear();
 
             List<AbstractPanel> depends = new List<AbstractPanel>(m_DependPanels);
             m_DependPanels.Clear();
-            for (int i = 0; i < depends.Count; i++)
+            foreach (AbstractPanel depend in depends)
             {
-                depends[i].ReleaseBy(this);
+                depend.ReleaseBy(this);
             }
         }
 
@@ -165,9 +129,8 @@ namespace Ixberex
 
             // Still needed: move just under the topmost panel that depends on it.
             AbstractPanel top = null;
-            for (int i = 0; i < m_DependOwners.Count; i++)
+            foreach (AbstractPanel other in m_DependOwners)
             {
-                AbstractPanel other = m_DependOwners[i];
                 if (other != null && (top == null || other.transform.GetSiblingIndex() > top.transform.GetSiblingIndex()))
                 {
                     top = other;
@@ -178,5 +141,9 @@ namespace Ixberex
                 transform.SetSiblingIndex(top.transform.GetSiblingIndex());
             }
         }
+    }
+
+    public class MaskPanel : AbstractPanel
+    {
     }
 }

@@ -1,21 +1,11 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Sound on/off, kept in PlayerPrefs "Sound_State" (on by default). There is no audio device:
-    /// a played sound is logged and remembered in lastSound.
-    /// </summary>
     public class AudioMgr : TMonoSingleton<AudioMgr>
     {
         private const string SOUND_STATE_KEY = "Sound_State";
-
-        private string m_LastSound;
-
-        public string lastSound
-        {
-            get { return m_LastSound; }
-        }
 
         public bool isSoundEnable
         {
@@ -25,12 +15,32 @@ namespace Ixberex
 
         public void PlaySound(string soundName)
         {
-            if (!isSoundEnable || string.IsNullOrEmpty(soundName))
+            if (isSoundEnable && !string.IsNullOrEmpty(soundName))
             {
-                return;
+                Log.i("Sound: " + soundName);
             }
-            m_LastSound = soundName;
-            Log.i("Sound: " + soundName);
+        }
+    }
+
+    public class SoundButton : MonoBehaviour
+    {
+        public static string defaultClickSound = "";
+
+        private void Awake()
+        {
+            Button button = GetComponent<Button>();
+            if (button != null)
+            {
+                button.onClick.AddListener(OnClick);
+            }
+        }
+
+        private void OnClick()
+        {
+            if (!string.IsNullOrEmpty(defaultClickSound))
+            {
+                TMonoSingleton<AudioMgr>.S.PlaySound(defaultClickSound);
+            }
         }
     }
 }

@@ -3,10 +3,6 @@ using UnityEngine.UI;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Sets the Text on its object to the language table's value for m_Key when it starts.
-    /// m_Value holds format arguments for subclasses (a string[] passes as the params object[]).
-    /// </summary>
     public class AutoTranslation : MonoBehaviour
     {
         protected Text m_Text;

@@ -3,10 +3,6 @@ using UnityEngine.UI;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// A frame animation: shows m_Sprites one after the other on the Image, m_FrameTime seconds
-    /// each, once or over and over.
-    /// </summary>
     public class ImageFrameAnim : MonoBehaviour
     {
         [SerializeField]
@@ -22,16 +18,6 @@ namespace Ixberex
         private bool m_PlayOnce = false;
         private int m_FrameIndex = 0;
         private float m_FrameTimer = 0f;
-
-        public bool isPlaying
-        {
-            get { return m_IsPlaying; }
-        }
-
-        public int frameIndex
-        {
-            get { return m_FrameIndex; }
-        }
 
         public void Play(bool playOnce)
         {

@@ -3,15 +3,8 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// On enable plays the object's ParticleSystem and, after its max time (the system's length,
-    /// else 2 s of game time), calls overCallback and recycles the object to its pool.
-    /// SetMaxTimeUseless stops that until ResetMaxTimeUseful.
-    /// </summary>
     public class ParticleCtrller : MonoBehaviour
     {
-        private const float DEFAULT_MAX_TIME = 2f;
-
         public Action overCallback;
 
         private bool m_MaxTimeUseless = false;
@@ -51,21 +44,18 @@ namespace Ixberex
             {
                 return;
             }
-            m_Timer = TMonoSingleton<Timer>.S.Post2Scale(OnMaxTimeOver, GetMaxTime());
-        }
 
-        private float GetMaxTime()
-        {
+            float maxTime = 2f;
             ParticleSystem ps = GetComponent<ParticleSystem>();
             if (ps != null && !ps.main.loop)
             {
                 float length = ps.main.startDelayMultiplier + Mathf.Max(ps.main.duration, ps.main.startLifetimeMultiplier);
                 if (length > 0f)
                 {
-                    return length;
+                    maxTime = length;
                 }
             }
-            return DEFAULT_MAX_TIME;
+            m_Timer = TMonoSingleton<Timer>.S.Post2Scale(OnMaxTimeOver, maxTime);
         }
 
         private void OnMaxTimeOver(int count)
@@ -80,14 +70,11 @@ namespace Ixberex
 
         private void CancelTimer()
         {
-            if (m_Timer > 0)
+            if (m_Timer > 0 && !MonoSingleton.isApplicationQuit)
             {
-                if (!MonoSingleton.isApplicationQuit)
-                {
-                    TMonoSingleton<Timer>.S.Cancel(m_Timer);
-                }
-                m_Timer = -1;
+                TMonoSingleton<Timer>.S.Cancel(m_Timer);
             }
+            m_Timer = -1;
         }
     }
 }

@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Loads queued resource names through Resources.Load; a missing one is logged and skipped.
-    /// </summary>
     public class ResLoader
     {
         private string m_Name;
@@ -24,32 +21,28 @@ namespace Ixberex
 
         public void Add2Load(string resName)
         {
-            if (string.IsNullOrEmpty(resName) || m_WaitList.Contains(resName) || m_Loaded.ContainsKey(resName))
+            if (!string.IsNullOrEmpty(resName) && !m_WaitList.Contains(resName) && !m_Loaded.ContainsKey(resName))
             {
-                return;
+                m_WaitList.Add(resName);
             }
-            m_WaitList.Add(resName);
         }
 
         public void LoadSync()
         {
-            for (int i = 0; i < m_WaitList.Count; i++)
+            foreach (string resName in m_WaitList)
             {
-                Object res = Resources.Load(m_WaitList[i]);
+                Object res = Resources.Load(resName);
                 if (res == null)
                 {
-                    Log.w("ResLoader " + m_Name + ": resource not found: " + m_WaitList[i]);
+                    Log.w("ResLoader " + m_Name + ": resource not found: " + resName);
                     continue;
                 }
-                m_Loaded[m_WaitList[i]] = res;
+                m_Loaded[resName] = res;
             }
             m_WaitList.Clear();
         }
     }
 
-    /// <summary>
-    /// Holds the common resources (the button sound) for the whole game.
-    /// </summary>
     public class ResHolder : TSingleton<ResHolder>
     {
         private ResLoader m_Loader = ResLoader.Allocate("ResHolder");
@@ -63,5 +56,9 @@ namespace Ixberex
         {
             m_Loader.Add2Load(resName);
         }
+    }
+
+    public class SpritesHandler
+    {
     }
 }

@@ -4,38 +4,13 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Opens and closes panels. Each open panel is an instance of its registered prefab under the
-    /// "UIRoot" object, named as the prefab root; one instance per panel id. The last child of
-    /// UIRoot is the top panel.
-    /// </summary>
     public class UIMgr : TMonoSingleton<UIMgr>
     {
         private GameObject m_UIRoot;
         private Dictionary<object, AbstractPanel> m_OpenPanels = new Dictionary<object, AbstractPanel>();
-        private PanelHideMask m_TopPanelHideMask = PanelHideMask.None;
 
-        /// <summary>
-        /// Kept for the guide steps; nothing here blocks input by it.
-        /// </summary>
-        public PanelHideMask topPanelHideMask
-        {
-            get { return m_TopPanelHideMask; }
-            set { m_TopPanelHideMask = value; }
-        }
-
-        public Transform uiRoot
-        {
-            get
-            {
-                if (m_UIRoot == null)
-                {
-                    m_UIRoot = new GameObject("UIRoot");
-                    UnityEngine.Object.DontDestroyOnLoad(m_UIRoot);
-                }
-                return m_UIRoot.transform;
-            }
-        }
+        // Kept for the guide steps; nothing here blocks input by it.
+        public PanelHideMask topPanelHideMask = PanelHideMask.None;
 
         public void OpenPanel<T>(T uiId, Action<AbstractPanel> listener = null, params object[] args)
         {
@@ -52,19 +27,11 @@ namespace Ixberex
             AbstractPanel panel;
             if (m_OpenPanels.TryGetValue(uiId, out panel))
             {
-                if (panel == null)
-                {
-                    m_OpenPanels.Remove(uiId);
-                    return;
-                }
+                m_OpenPanels.Remove(uiId);
                 ClosePanel(panel);
             }
         }
 
-        /// <summary>
-        /// Calls the panel's OnClose, unregisters its events, closes the panels that only it
-        /// depended on, then destroys its object.
-        /// </summary>
         public void ClosePanel(AbstractPanel panel)
         {
             if (panel == null || panel.isClosed)
@@ -97,14 +64,10 @@ namespace Ixberex
             }
 
             AbstractPanel panel;
-            if (m_OpenPanels.TryGetValue(uiId, out panel) && panel == null)
-            {
-                m_OpenPanels.Remove(uiId);
-            }
-
+            m_OpenPanels.TryGetValue(uiId, out panel);
             if (panel == null)
             {
-                panel = CreatePanel(data);
+                panel = CreatePanel(data.resourcePath);
                 if (panel == null)
                 {
                     return;
@@ -129,9 +92,8 @@ namespace Ixberex
             }
         }
 
-        private AbstractPanel CreatePanel(PanelData data)
+        private AbstractPanel CreatePanel(string path)
         {
-            string path = data.resourcePath;
             GameObject prefab = Resources.Load<GameObject>(path);
             if (prefab == null)
             {
@@ -139,7 +101,13 @@ namespace Ixberex
                 return null;
             }
 
-            GameObject obj = UnityEngine.Object.Instantiate(prefab, uiRoot);
+            if (m_UIRoot == null)
+            {
+                m_UIRoot = new GameObject("UIRoot");
+                UnityEngine.Object.DontDestroyOnLoad(m_UIRoot);
+            }
+
+            GameObject obj = UnityEngine.Object.Instantiate(prefab, m_UIRoot.transform);
             obj.name = prefab.name;
 
             AbstractPanel panel = obj.GetComponent<AbstractPanel>();
@@ -147,7 +115,6 @@ namespace Ixberex
             {
                 Log.e("UIMgr: no AbstractPanel on prefab: " + path);
                 UnityEngine.Object.Destroy(obj);
-                return null;
             }
             return panel;
         }

@@ -2,19 +2,10 @@ using UnityEngine;
 
 namespace Ixberex
 {
-    /// <summary>
-    /// Keeps a UI object on a world object: each LateUpdate copies the target's position.
-    /// </summary>
     public class WorldUIBindPos : MonoBehaviour
     {
         [SerializeField]
         protected Transform m_Target;
-
-        public Transform target
-        {
-            get { return m_Target; }
-            set { m_Target = value; }
-        }
 
         protected virtual void LateUpdate()
         {
