@@ -6,14 +6,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The credit server stand-in, on the port that the shipped config asset names.</summary>
+    /// <summary>The credit server stand-in, on the port that the config asset names.</summary>
     public sealed class ServerFixture : IDisposable
     {
         readonly CreditServer m_Server = new CreditServer();
 
         public ServerFixture()
         {
-            m_Server.Start(17380);
+            m_Server.Start(new Uri(Ixberex.CreditHttpConfig.baseUrl).Port);
         }
 
         public void Dispose()
