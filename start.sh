@@ -14,9 +14,10 @@ if ! dotnet build Game.slnx -v q --nologo >"$build_log" 2>&1; then
 fi
 rm -f "$build_log"
 
-answers() { (exec 3<>/dev/tcp/127.0.0.1/17380) 2>/dev/null; }
+port=$(grep -o '127.0.0.1:[0-9]*' Resources/Config/CreditHttpConfig.asset | cut -d: -f2)
+answers() { (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; }
 if answers; then
-    echo "start.sh: port 17380 already answers; using that credit server" >&2
+    echo "start.sh: port $port already answers; using that credit server" >&2
 else
     dotnet stubs/CreditServer/bin/Debug/net10.0/CreditServer.dll --data "$GAME_DATA_DIR/credit_server.json" >&2 &
     server_pid=$!
