@@ -30,6 +30,7 @@ namespace UnityEngine
         // Posted actions, Start (before a behaviour's first Update), Update, LateUpdate, then the pending destroys.
         public static void Step()
         {
+            Input.NextFrame();
             Action action;
             while (s_Posts.TryDequeue(out action))
             {
@@ -96,6 +97,7 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Pending.Clear();
             s_Posts.Clear();
+            Input.NextFrame(true);
             Resources.ClearCache();
             PlayerPrefs.ClearCache();
         }
@@ -190,15 +192,29 @@ namespace UnityEngine
         public static float unscaledDeltaTime => 0.02f;
     }
 
-    // The console player has no pointer: no button is ever pressed.
+    // The left button only, held through SetMouse; the pointer stays at zero.
     public static class Input
     {
+        static bool s_Pressed, s_Held, s_Down, s_Up;
+
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition => Vector3.zero;
 
-        public static bool GetMouseButtonDown(int button) => false;
+        // Presses (true) or releases the button: GetMouseButtonDown, or GetMouseButtonUp, is true in the next frame.
+        public static void SetMouse(bool down) => s_Pressed = down;
 
-        public static bool GetMouseButtonUp(int button) => false;
+        // At the start of each frame; reset (EngineLoop.Reset) lets go of the button without an Up.
+        internal static void NextFrame(bool reset = false)
+        {
+            s_Pressed &= !reset;
+            s_Down = s_Pressed && !s_Held;
+            s_Up = !s_Pressed && s_Held && !reset;
+            s_Held = s_Pressed;
+        }
+
+        public static bool GetMouseButtonDown(int button) => button == 0 && s_Down;
+
+        public static bool GetMouseButtonUp(int button) => button == 0 && s_Up;
     }
 
     // Every log goes to stderr.
