@@ -195,7 +195,7 @@ namespace Player
         {
             Text text = go.GetComponent<Text>();
             if (text != null)
-                Console.WriteLine($"  {path}: \"{Escape(text.text)}\"");
+                Console.WriteLine($"  {path}: \"{Escape(text.text)}\"" + (text.color.a < 1f ? " (alpha " + text.color.a.ToString("0.00", CultureInfo.InvariantCulture) + ")" : ""));
             InputField input = go.GetComponent<InputField>();
             if (input != null)
                 Console.WriteLine($"  {path} [input]: \"{Escape(input.text)}\"");
