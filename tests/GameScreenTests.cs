@@ -198,16 +198,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Offline_ResumeAfterAPauseChecksThe120sBoundary()
+        public void Offline_ResumeAfterAPauseChecksThe120sBoundary_InAnyTimeZone()
         {
             StartGame();
-            foreach (int away in new[] { 120, 121 })
+            // The saved stamp is UTC: a local clock ahead of UTC must not count as time away.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+            TimeZoneInfo.ClearCachedData();
+            try
             {
-                Assert.Null(Panel("OfflinePanel"));
-                DataClassHandler<GameData>.data.lastPlayTimeString = (Now() - away * 1000).ToString();
-                EngineLoop.Pause(true);
-                EngineLoop.Pause(false);
-                Frames(0.1f);
+                foreach (int away in new[] { 120, 121 })
+                {
+                    Assert.Null(Panel("OfflinePanel"));
+                    DataClassHandler<GameData>.data.lastPlayTimeString = (Now() - away * 1000).ToString();
+                    EngineLoop.Pause(true);
+                    EngineLoop.Pause(false);
+                    Frames(0.1f);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
             }
             Assert.Equal("You were away for 121 seconds", Text("OfflinePanel", "TxtTime"));
             Panel("OfflinePanel").transform.Find("BtnClose").GetComponent<Button>().onClick.Invoke();

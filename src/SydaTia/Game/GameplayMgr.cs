@@ -156,7 +156,7 @@ namespace SydaTia.Game
                     endTime = startTime.AddMilliseconds(ticks);
 
                     
-                    TimeSpan span = DateTime.Now - endTime;
+                    TimeSpan span = DateTime.UtcNow - endTime;
                     // Whole seconds away, for example 300 after five minutes.
                     int offChallengeMitue = (int)span.TotalSeconds;
 
