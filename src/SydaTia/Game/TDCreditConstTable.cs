@@ -23,49 +23,7 @@ namespace SydaTia.Game
 		}
 		public static void Parse(byte[] fileData)
 		{
-			m_DataCache.Clear();
-			DataStreamReader dataStreamReader = new DataStreamReader(fileData);
-			int rowCount = dataStreamReader.GetRowCount();
-			int[] fieldIndex = dataStreamReader.GetFieldIndex(GetFieldHeadIndex());
-			for(int i = 0; i < rowCount; i++)
-			{
-				string key = null;
-				string value = null;
-				int num = 0;
-				while(true)
-				{
-					num = dataStreamReader.MoreFieldOnRow();
-					if(num == -1)
-					{
-						break;
-					}
-					switch(fieldIndex[num])
-					{
-					case 0:
-					{
-						key = dataStreamReader.ReadString();
-						break;
-					}
-					case 1:
-					{
-						value = dataStreamReader.ReadString();
-						break;
-					}
-					}
-				}
-				// A repeated key keeps the first row.
-				if(string.IsNullOrEmpty(key) || m_DataCache.ContainsKey(key))
-				{
-					Log.e(string.Format("Invaild,  TDCreditConstTable Id empty or already exists {0}", key), new object[0]);
-					continue;
-				}
-				m_DataCache.Add(key, value);
-			}
-			Log.i(string.Format("Parse Success TDCreditConst", new object[0]), new object[0]);
-		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
+			TableModule.ParseKeyValues(fileData, m_DataCache, "TDCreditConst");
 		}
 		/// <summary>
 		/// Run after the tables are parsed. A value that is not a whole number is left out with an
@@ -99,13 +57,6 @@ namespace SydaTia.Game
 			}
 			Log.w(string.Format("Can't find key {0} in TDCreditConst", key), new object[0]);
 			return 0;
-		}
-		private static Dictionary<string, int> GetFieldHeadIndex()
-		{
-			Dictionary<string, int> dictionary = new Dictionary<string, int>(2);
-			dictionary.Add("Id", 0);
-			dictionary.Add("Value", 1);
-			return dictionary;
 		}
 	}
 }

@@ -20,49 +20,7 @@ namespace SydaTia.Game
 		}
 		public static void Parse(byte[] fileData)
 		{
-			m_DataCache.Clear();
-			DataStreamReader dataStreamReader = new DataStreamReader(fileData);
-			int rowCount = dataStreamReader.GetRowCount();
-			int[] fieldIndex = dataStreamReader.GetFieldIndex(GetFieldHeadIndex());
-			for(int i = 0; i < rowCount; i++)
-			{
-				string key = null;
-				string value = null;
-				int num = 0;
-				while(true)
-				{
-					num = dataStreamReader.MoreFieldOnRow();
-					if(num == -1)
-					{
-						break;
-					}
-					switch(fieldIndex[num])
-					{
-					case 0:
-					{
-						key = dataStreamReader.ReadString();
-						break;
-					}
-					case 1:
-					{
-						value = dataStreamReader.ReadString();
-						break;
-					}
-					}
-				}
-				// A repeated key keeps the first row.
-				if(string.IsNullOrEmpty(key) || m_DataCache.ContainsKey(key))
-				{
-					Log.e(string.Format("Invaild,  TDCreditLanguageTable Id empty or already exists {0}", key), new object[0]);
-					continue;
-				}
-				m_DataCache.Add(key, value ?? "");
-			}
-			Log.i(string.Format("Parse Success TDCreditLanguage", new object[0]), new object[0]);
-		}
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
+			TableModule.ParseKeyValues(fileData, m_DataCache, "TDCreditLanguage");
 		}
 		/// <summary>
 		/// The key's text with {0}, {1}… filled from args; the key itself when it has no row. A
@@ -75,6 +33,8 @@ namespace SydaTia.Game
 			{
 				return key;
 			}
+			// A row without a Value cell reads as empty text.
+			value = value ?? "";
 			if(args == null || args.Length == 0)
 			{
 				return value;
@@ -88,13 +48,6 @@ namespace SydaTia.Game
 				Log.w(string.Format("TDCreditLanguageTable {0} does not fit its args", key), new object[0]);
 				return value;
 			}
-		}
-		private static Dictionary<string, int> GetFieldHeadIndex()
-		{
-			Dictionary<string, int> dictionary = new Dictionary<string, int>(2);
-			dictionary.Add("Id", 0);
-			dictionary.Add("Value", 1);
-			return dictionary;
 		}
 	}
 }

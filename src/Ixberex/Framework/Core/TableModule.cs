@@ -50,7 +50,7 @@ namespace Ixberex
             }
         }
 
-        internal static void ParseKeyValues(byte[] fileData, Dictionary<string, string> table, string tableName)
+        public static void ParseKeyValues(byte[] fileData, Dictionary<string, string> table, string tableName)
         {
             table.Clear();
             DataStreamReader reader = new DataStreamReader(fileData);
