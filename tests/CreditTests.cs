@@ -74,11 +74,8 @@ namespace Game.Tests
         static Transform Find(string path)
         {
             string[] names = path.Split('/', 2);
-            foreach (GameObject root in EngineLoop.Roots)
-                foreach (AbstractPanel p in root.GetComponentsInChildren<AbstractPanel>())
-                    if (p.name == names[0])
-                        return p.transform.Find(names[1]);
-            return null;
+            GameObject panel = GameRun.OpenPanel(names[0]);
+            return panel == null ? null : panel.transform.Find(names[1]);
         }
 
         static void Click(string path)

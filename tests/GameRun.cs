@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Ixberex;
+using UnityEngine;
 using CreditServerStandIn;
 using Xunit;
 
@@ -59,6 +62,13 @@ namespace Game.Tests
         public string Save(string name)
         {
             return File.ReadAllText(Path.Combine(dir, name + ".json"));
+        }
+
+        /// <summary>An open panel of the game running in this process, by its name as `show` prints it.</summary>
+        public static GameObject OpenPanel(string name)
+        {
+            return EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<AbstractPanel>())
+                .Select(p => p.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
 
         /// <summary>The output of the last `show`.</summary>

@@ -69,15 +69,9 @@ namespace Game.Tests
                 EngineLoop.Step();
         }
 
-        static GameObject Panel(string name)
-        {
-            return EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<AbstractPanel>())
-                .Select(p => p.gameObject).FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-
         static string Text(string panel, string path)
         {
-            GameObject go = Panel(panel);
+            GameObject go = GameRun.OpenPanel(panel);
             return go == null ? null : go.transform.Find(path).GetComponent<Text>().text;
         }
 
@@ -127,7 +121,7 @@ namespace Game.Tests
         public void UpgradeButton_FailuresReachMainPanelsMessage_NegativePriceShowsMax()
         {
             StartGame();
-            UpgradeButton button = Panel("MainPanel").GetComponentInChildren<UpgradeButton>();
+            UpgradeButton button = GameRun.OpenPanel("MainPanel").GetComponentInChildren<UpgradeButton>();
             UpgradeItemData item = PlayerInfoMgr.GetItemData(1);
             Func<UpgradeHandler, string> click = handler =>
             {
@@ -142,7 +136,7 @@ namespace Game.Tests
             long coins = long.Parse(PlayerInfoMgr.playerCoins.ToString());
             Assert.Equal("Not enough coins", click(new PricedHandler((coins + 1).ToString())));
             Assert.Equal(coins.ToString(), Text("MainPanel", "TxtCoins"));
-            Assert.Null(Panel("GamingPanel").GetComponentInChildren<DragnDropItem>());
+            Assert.Null(GameRun.OpenPanel("GamingPanel").GetComponentInChildren<DragnDropItem>());
             click(new PricedHandler(PlayerInfoMgr.playerCoins.ToString()));
             Assert.Equal("0", PlayerInfoMgr.playerCoins.ToString());
             Assert.Equal("Lv1", Text("GamingPanel", "Board/Slot0/Item"));
@@ -209,7 +203,7 @@ namespace Game.Tests
             {
                 foreach (int away in new[] { 120, 121 })
                 {
-                    Assert.Null(Panel("OfflinePanel"));
+                    Assert.Null(GameRun.OpenPanel("OfflinePanel"));
                     DataClassHandler<GameData>.data.lastPlayTimeString = (Now() - away * 1000).ToString();
                     EngineLoop.Pause(true);
                     EngineLoop.Pause(false);
@@ -222,9 +216,9 @@ namespace Game.Tests
                 TimeZoneInfo.ClearCachedData();
             }
             Assert.Equal("You were away for 121 seconds", Text("OfflinePanel", "TxtTime"));
-            Panel("OfflinePanel").transform.Find("BtnClose").GetComponent<Button>().onClick.Invoke();
+            GameRun.OpenPanel("OfflinePanel").transform.Find("BtnClose").GetComponent<Button>().onClick.Invoke();
             Frames(0.1f);
-            Assert.Null(Panel("OfflinePanel"));
+            Assert.Null(GameRun.OpenPanel("OfflinePanel"));
         }
 
         [Fact]
