@@ -99,7 +99,7 @@ namespace Game.Tests
         public void ShareMarksTheDayAndShowsTheServersCoins()
         {
             var run = new GameRun().Play(ENTER, "click " + M + "BtnShare", "show");
-            Assert.Contains("[Share]", run.output);
+            Assert.Contains("[Share] Let's play! | Such a Funny Game! | https://play.google.com/", run.output);
             Assert.Equal("100", Txt(run.LastShow(), M + "TxtTokens"));
             Saved(run.Save("CreditLocalData"), "isShared", "true");
         }
@@ -226,6 +226,26 @@ namespace Game.Tests
             Assert.Equal(new[] { "50pts", "200pts", "300pts", "500pts" }, texts("TxtPt"));
             Assert.Equal(new[] { "ganjun_04", "ganjun_03", "ganjun_02", "ganjun_01" }, items.Select(i => i.transform.Find("ImgIcon").GetComponent<Image>().sprite.name));
             Assert.Equal(new[] { true, false, false, true }, items.Select(i => i.transform.Find("ImgBg").gameObject.activeSelf));
+        }
+
+        [Fact]
+        public void MissionCountAndWechatBindCheckHandTheServersAnswerOn()
+        {
+            new GameObject("GameRoot").AddComponent<SydaTia.Game.GameStart>();
+            EngineLoop.Step();
+            EngineLoop.Step();
+            Settle();
+            TMonoSingleton<CreditMgr>.S.DoShare();
+            Settle();
+            string id = DataClassHandler<CreditLocalData>.data.userId;
+            CreditHttpPortData.Mission_Count.DataReceive count = null;
+            CreditHttpPortData.Bind_Social_Check.DataReceive check = null;
+            var http = new CreditHttpHandler();
+            http.QueryMissionFinishCount(id, "daily_share", 1, r => count = r);
+            http.BindSocialCheck_Wechat("app", id, "unbound_code", "wechat", r => check = r);
+            Settle();
+            Assert.Equal(1, count.data.count);
+            Assert.Equal(id, check.data.id);
         }
 
         [Fact]

@@ -186,7 +186,10 @@ namespace Game.Tests
                 Regex.Replace(run.Save("GameData"), "(\"lastPlayTimeString\"\\s*:\\s*\")\\d+", "${1}" + (Now() - seconds * 1000)));
 
             awaySince(130);
-            Assert.Matches("OfflinePanel/TxtTime: \"You were away for 13\\d seconds\"", run.Play("show").LastShow());
+            string shown = run.Play("show").LastShow();
+            Assert.Matches("OfflinePanel/TxtTime: \"You were away for 13\\d seconds\"", shown);
+            // Opened on top before the board: it stays above the board's panels.
+            Assert.Matches("(?s)\\[GamingPanel\\].*\\[MainPanel\\].*\\[OfflinePanel\\]", shown);
             awaySince(100);
             Assert.DoesNotContain("[OfflinePanel]", run.Play("show").LastShow());
         }

@@ -226,11 +226,14 @@ namespace Game.Tests
         [Fact]
         public void DragCommandTurnsPressHoldReleaseIntoDragsOnTheNode_WhileTheTopPanelWaits()
         {
+            new GameObject("Modules").AddComponent<UIDataModule>();
+            TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.SettingPanel);
+            Button top = GameRun.OpenPanel("SettingPanel").GetComponentInChildren<Button>();
             DragProbe probe = new GameObject("Node").AddComponent<DragProbe>();
             var cmd = new ButtonDragCommand();
             cmd.SetParam(new object[] { new Finder { node = probe.transform } });
             cmd.Start();
-            Assert.Equal(PanelHideMask.UnInteractive, TMonoSingleton<UIMgr>.S.topPanelHideMask);
+            Assert.False(top.IsInteractable());
             Input.SetMouse(true);
             Run(0.04f);
             Input.SetMouse(false);
@@ -238,7 +241,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "begin", "drag", "drag", "drag", "end" }, probe.got);
 
             cmd.Finish();
-            Assert.Equal(PanelHideMask.None, TMonoSingleton<UIMgr>.S.topPanelHideMask);
+            Assert.True(top.IsInteractable());
             Input.SetMouse(true);
             Run(0.02f);
             Assert.Equal(5, probe.got.Count);

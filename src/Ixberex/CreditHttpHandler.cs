@@ -268,7 +268,11 @@ namespace Ixberex
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
-                    Debug.LogError(response.Text);
+                    var rsp = JsonMapper.ToObject<Mission_Count.DataReceive>(response.Text);
+                    if (rsp != default(Mission_Count.DataReceive) && callback != default(Action<Mission_Count.DataReceive>))
+                    {
+                        callback.Invoke(rsp);
+                    }
                 }
                 else
                 {
@@ -494,7 +498,11 @@ namespace Ixberex
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
-                    Debug.LogError(response.Text);
+                    var rsp = JsonMapper.ToObject<Bind_Social_Check.DataReceive>(response.Text);
+                    if (rsp != default(Bind_Social_Check.DataReceive) && callback != default(Action<Bind_Social_Check.DataReceive>))
+                    {
+                        callback.Invoke(rsp);
+                    }
                 }
                 else
                 {

@@ -363,6 +363,16 @@ namespace Ixberex
 
             public class DataReceive
             {
+                public int code { get; set; }
+                public string msg { get; set; }
+                public SubData data { get; set; }
+            }
+
+            public class SubData
+            {
+                public string mission_id { get; set; }
+                public int days { get; set; }
+                public int count { get; set; }
             }
         }
 

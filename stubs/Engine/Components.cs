@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 8): Camera, LineRenderer, ParticleSystem (no drawing: state only).
+// Stand-in for the Unity engine (part 8): Camera, LineRenderer, ParticleSystem, CanvasGroup (no drawing: state only).
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -7,6 +7,12 @@ namespace UnityEngine
     }
 
     public class LineRenderer : Component { }
+
+    // The selectables under a group that is not interactable take no input.
+    public class CanvasGroup : Component
+    {
+        public bool interactable { get; set; } = true;
+    }
 
     public class ParticleSystem : Component
     {

@@ -219,7 +219,7 @@ namespace Player
         static void Click(string path)
         {
             Button button = FindComponent<Button>(path, "not clickable");
-            if (button != null && !button.interactable)
+            if (button != null && !button.IsInteractable())
                 Console.WriteLine("! not clickable: " + path);
             else if (button != null)
                 button.onClick.Invoke();
@@ -235,7 +235,9 @@ namespace Player
                 return;
             }
             Toggle toggle = FindComponent<Toggle>(path, "not a toggle");
-            if (toggle != null)
+            if (toggle != null && !toggle.IsInteractable())
+                Console.WriteLine("! not interactable: " + path);
+            else if (toggle != null)
                 toggle.isOn = state == "on";
         }
 

@@ -19,10 +19,14 @@ namespace SydaTia.Game
             return ad != null && ad.isAdReady;
         }
 
+        public const string SHARE_TITLE = "Let's play!";
+        public const string SHARE_DESC = "Such a Funny Game!";
+        public const string SHARE_URL = "https://play.google.com/";
+
         public static void ShareGame()
         {
             DataAnalysisMgr.S.CustomEvent("ShareGameLink", null);
-            SocialMgr.S.ShareTextWithURL("Let's play!", "Such a Funny Game!", "https://play.google.com/");
+            SocialMgr.S.ShareTextWithURL(SHARE_TITLE, SHARE_DESC, SHARE_URL);
         }
 
         public static string GetMaskImg(string name)

@@ -5,7 +5,7 @@ namespace SydaTia.Game
 {
     /// <summary>
     /// The start: put on the root object, it shows the logo and adds the modules; on the next frame it
-    /// parses every table and starts the gameplay and the credit module, in that order.
+    /// parses every table and starts the gameplay and the credit module (with the game's share text), in that order.
     /// </summary>
     public class GameStart : MonoBehaviour
     {
@@ -40,6 +40,7 @@ namespace SydaTia.Game
             TMonoSingleton<GameplayMgr>.S.InitGameplay();
 
             TMonoSingleton<CreditMgr>.S.Init();
+            TMonoSingleton<CreditMgr>.S.SetShareSlogan(GameExtensions.SHARE_TITLE, GameExtensions.SHARE_DESC, GameExtensions.SHARE_URL);
             TMonoSingleton<CreditMgr>.S.ShowEntryUI();
         }
     }

@@ -7,19 +7,32 @@ namespace Ixberex
     public class UIMgr : TMonoSingleton<UIMgr>
     {
         private GameObject m_UIRoot;
+        // Panels opened with OpenPanel, and above all of them those opened with OpenTopPanel.
+        private Transform m_PanelLayer;
+        private CanvasGroup m_TopPanelLayer;
+        private PanelHideMask m_TopPanelHideMask = PanelHideMask.None;
         private Dictionary<object, AbstractPanel> m_OpenPanels = new Dictionary<object, AbstractPanel>();
 
-        // Kept for the guide steps; nothing here blocks input by it.
-        public PanelHideMask topPanelHideMask = PanelHideMask.None;
+        // UnInteractive: the top panels take no input until it is None again.
+        public PanelHideMask topPanelHideMask
+        {
+            get { return m_TopPanelHideMask; }
+            set
+            {
+                m_TopPanelHideMask = value;
+                Layer(true);
+                m_TopPanelLayer.interactable = value == PanelHideMask.None;
+            }
+        }
 
         public void OpenPanel<T>(T uiId, Action<AbstractPanel> listener = null, params object[] args)
         {
-            DoOpenPanel(uiId, listener, args, null);
+            DoOpenPanel(uiId, listener, args, null, Layer(false));
         }
 
         public void OpenTopPanel<T>(T uiId, Action<AbstractPanel> listener = null, params object[] args)
         {
-            DoOpenPanel(uiId, listener, args, null);
+            DoOpenPanel(uiId, listener, args, null, Layer(true));
         }
 
         public void ClosePanelAsUIID<T>(T uiId)
@@ -51,10 +64,10 @@ namespace Ixberex
 
         internal void OpenDependPanel(AbstractPanel owner, object uiId, Action<AbstractPanel> listener)
         {
-            DoOpenPanel(uiId, listener, new object[0], owner);
+            DoOpenPanel(uiId, listener, new object[0], owner, owner.transform.parent);
         }
 
-        private void DoOpenPanel(object uiId, Action<AbstractPanel> listener, object[] args, AbstractPanel owner)
+        private void DoOpenPanel(object uiId, Action<AbstractPanel> listener, object[] args, AbstractPanel owner, Transform layer)
         {
             PanelData data = UIDataTable.Get(uiId);
             if (data == null)
@@ -67,7 +80,7 @@ namespace Ixberex
             m_OpenPanels.TryGetValue(uiId, out panel);
             if (panel == null)
             {
-                panel = CreatePanel(data.resourcePath);
+                panel = CreatePanel(data.resourcePath, layer);
                 if (panel == null)
                 {
                     return;
@@ -76,6 +89,7 @@ namespace Ixberex
                 panel.DoInit(uiId);
             }
 
+            panel.transform.SetParent(layer);
             panel.transform.SetAsLastSibling();
             if (owner != null)
             {
@@ -92,7 +106,21 @@ namespace Ixberex
             }
         }
 
-        private AbstractPanel CreatePanel(string path)
+        private Transform Layer(bool top)
+        {
+            if (m_UIRoot == null)
+            {
+                m_UIRoot = new GameObject("UIRoot");
+                UnityEngine.Object.DontDestroyOnLoad(m_UIRoot);
+                m_PanelLayer = new GameObject("Panels").transform;
+                m_PanelLayer.SetParent(m_UIRoot.transform);
+                m_TopPanelLayer = new GameObject("TopPanels").AddComponent<CanvasGroup>();
+                m_TopPanelLayer.transform.SetParent(m_UIRoot.transform);
+            }
+            return top ? m_TopPanelLayer.transform : m_PanelLayer;
+        }
+
+        private AbstractPanel CreatePanel(string path, Transform layer)
         {
             GameObject prefab = Resources.Load<GameObject>(path);
             if (prefab == null)
@@ -101,13 +129,7 @@ namespace Ixberex
                 return null;
             }
 
-            if (m_UIRoot == null)
-            {
-                m_UIRoot = new GameObject("UIRoot");
-                UnityEngine.Object.DontDestroyOnLoad(m_UIRoot);
-            }
-
-            GameObject obj = UnityEngine.Object.Instantiate(prefab, m_UIRoot.transform);
+            GameObject obj = UnityEngine.Object.Instantiate(prefab, layer);
             obj.name = prefab.name;
 
             AbstractPanel panel = obj.GetComponent<AbstractPanel>();
