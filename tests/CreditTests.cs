@@ -173,12 +173,19 @@ namespace Game.Tests
         public void WithdrawWarnsSignsInTimesOutWhenRefusedSucceedsWithNameAndId()
         {
             const string W = "click " + WD + "BtnWithdraw", C = "CreditWithdrawConfirmPanel_Blue/";
+            // The server stand-in runs in this process and logs each request's method and path.
+            TextWriter stdout = Console.Out;
+            var server = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(server));
             var run = new GameRun().Play(ENTER, "click " + M + "BtnWithdraw", "show", W, "show", "wait 2", "show",
                 "click " + WD + "BtnBack", "click " + M + "BtnShare", AD, AD, AD, AD,
                 "click " + M + "BtnWithdraw", "toggle " + WD + "Cashes/Toggle10 on", W, "show",
                 "toggle " + WD + "Cashes/Toggle1 on", W, "show", W,
                 "type " + C + "InputID 110101199001011234", "click " + C + "BtnWithdraw", "show", "wait 9", "show", "wait 1.5",
                 "type " + C + "InputName Zhang", "type " + C + "InputComment hi", "click " + C + "BtnWithdraw", "show");
+            Console.SetOut(stdout);
+            // The name and the ID card are sent in a POST body, not in a GET's URL.
+            Assert.Contains("[server] POST /withdraw/api/v1/request_withdraw", server.ToString());
             string[] shows = Shows(run);
             Assert.Equal("300 pts", Txt(shows[0], "Cashes/Toggle1/Item/TxtPt"));
             string faded = "TxtNotEnough: \"积分不足\" (alpha 0.00)", full = "TxtNotEnough: \"积分不足\"\n";

@@ -32,9 +32,18 @@ namespace Ixberex
 
         private string GetVersionCode()
         {
-            var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            var versionCode = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getPackageManager").Call<AndroidJavaObject>("getPackageInfo", Application.identifier, 0).Get<int>("versionCode");
-            return versionCode.ToString();
+            // The Java bridge is there on Android alone.
+            if (Application.platform != RuntimePlatform.Android)
+            {
+                return "0";
+            }
+            using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var packageManager = activity.Call<AndroidJavaObject>("getPackageManager"))
+            using (var packageInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", Application.identifier, 0))
+            {
+                return packageInfo.Get<int>("versionCode").ToString();
+            }
         }
 
         private string GetSign(Dictionary<string, string> args)
@@ -563,7 +572,9 @@ namespace Ixberex
             queryBody.Add(req.pay_remark, payRemark);
             queryBody.Add(req.comment, comment);
             queryBody.Add(req.channel, CustomExtensions.GetSDKChannel());
-            RestClient.Request(GetRequestHelper_Get("/withdraw/api/v1/request_withdraw", queryBody)).Then((response) =>
+            // The name and the ID card go in the signed body, out of the URL that proxies and servers log.
+            queryBody.Add(Common_Params.sign, GetSign(queryBody));
+            RestClient.Request(GetRequestHelper_Post("/withdraw/api/v1/request_withdraw", new Hash(queryBody))).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {

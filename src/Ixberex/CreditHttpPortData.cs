@@ -264,7 +264,7 @@ namespace Ixberex
             {
                 public SubmitRecord record { get; set; }
                 public int coin_delta { get; set; }
-                public int cash_delta { get; set; }
+                public double cash_delta { get; set; }
                 public int current_coin { get; set; }
                 public double current_cash { get; set; }
                 public int rest_count { get; set; }
@@ -605,7 +605,7 @@ namespace Ixberex
         public class Withdraw_Request
         {
             public const string portPath = "/withdraw/api/v1/request_withdraw";
-            public const string portMethod = "GET";
+            public const string portMethod = "POST";
             public class DataSend
             {
                 public string user_id = "user_id";

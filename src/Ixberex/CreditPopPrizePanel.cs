@@ -16,6 +16,8 @@ namespace Ixberex
 		[SerializeField]
 		private GameObject m_ObjRedpack;
 		[SerializeField]
+		private GameObject m_ObjToken;
+		[SerializeField]
 		private GameObject m_ObjWarning;
 		[SerializeField]
 		private Text m_TxtPack;
@@ -43,11 +45,11 @@ namespace Ixberex
 				{
 					case PrizeTypeEnum.Redpack:
 						m_ObjRedpack.SetActive(true);
-						m_ObjRedpack.SetActive(false);
+						m_ObjToken.SetActive(false);
 						break;
 					case PrizeTypeEnum.Token:
 						m_ObjRedpack.SetActive(false);
-						m_ObjRedpack.SetActive(true);
+						m_ObjToken.SetActive(true);
 						break;
 				}
 			}

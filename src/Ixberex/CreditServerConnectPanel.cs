@@ -33,7 +33,7 @@ namespace Ixberex
 		protected override void OnClose()
 		{
 			base.OnClose();
-			m_ImgLoading.DOKill();
+			m_ImgLoading.transform.DOKill();
 		}
 
 		private void OnConnectTimeout(int count)
@@ -55,7 +55,7 @@ namespace Ixberex
 		private void OnCreditWithdrawProgressed(int key, params object[] args)
 		{
 			TSingleton<FloatMessage>.S.ShowMsg(TDCreditLanguageTable.GetFormat("withdraw_succ"));
-			m_ImgLoading.DOKill();
+			m_ImgLoading.transform.DOKill();
 			CleanTimer();
 			CloseSelfPanel();
 		}

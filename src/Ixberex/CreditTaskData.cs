@@ -99,7 +99,12 @@ namespace Ixberex
 		{
 			if (string.IsNullOrEmpty(lastAttTime)) return false;
 			DateTime lastTime;
-			DateTime.TryParse(lastAttTime, out lastTime);
+			if (!DateTime.TryParse(lastAttTime, out lastTime))
+			{
+				// A time that no longer reads (say, saved under another culture) counts from now.
+				BecomeAttender();
+				return false;
+			}
 
 			TimeSpan span = DateTime.Now - lastTime;
 			Log.i("att pass: " + span.Days);

@@ -253,6 +253,16 @@ namespace CreditServerStandIn
         {
             string path = ctx.Request.Url.AbsolutePath.TrimEnd('/');
             var q = HttpUtility.ParseQueryString(ctx.Request.Url.Query);
+            // A POST sends its values as a JSON object of strings in the body.
+            if (ctx.Request.HasEntityBody)
+            {
+                using (var reader = new StreamReader(ctx.Request.InputStream))
+                using (var body = JsonDocument.Parse(reader.ReadToEnd()))
+                {
+                    foreach (var p in body.RootElement.EnumerateObject())
+                        q[p.Name] = p.Value.GetString();
+                }
+            }
             Handler route;
             Reply reply;
             try

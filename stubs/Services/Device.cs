@@ -23,12 +23,17 @@ namespace Ixberex
 
 namespace UnityEngine
 {
-    // No Java here: object results are new AndroidJavaObjects, "versionCode" is 1, anything else the default value.
-    public class AndroidJavaObject
+    // No Java here: object results are new AndroidJavaObjects, "versionCode" is 1, anything else the default value;
+    // Dispose has no Java reference to free.
+    public class AndroidJavaObject : IDisposable
     {
         private const int VERSION_CODE = 1;
 
         public AndroidJavaObject(string className, params object[] args)
+        {
+        }
+
+        public void Dispose()
         {
         }
 
