@@ -169,6 +169,8 @@ namespace Game.Tests
             EngineLoop.Focus(false);
             Assert.InRange(savedStamp(), Now() - 5000, Now());
 
+            // A save with no slot list still loads and gets every upgrade entry.
+            File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "\"lstSlotItems\"\\s*:\\s*\\[[^\\]]*\\],", ""));
             for (int load = 2; load <= 3; load++)
             {
                 new PlayerInfoMgr();

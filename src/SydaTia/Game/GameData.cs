@@ -11,7 +11,9 @@ namespace SydaTia.Game
     /// </summary>
     public class GameData : IDataClass
     {
-        public string strCoins = "1000";
+        private const string DEFAULT_COINS = "1000";
+
+        public string strCoins = DEFAULT_COINS;
         public EInt playedDays = 0;
         public string lastPlayTimeString = "0";
 
@@ -36,7 +38,8 @@ namespace SydaTia.Game
         {
             Log.w("InitWithEmptyData");
 
-            // A fresh save starts with the default strCoins value of 1000.
+            // A fresh save, and a reset, start with the default 1000 coins.
+            strCoins = DEFAULT_COINS;
             m_Coins = new BigInteger(strCoins);
             lstSlotItems = new List<SlotItemData>();
             m_DictSlotItems = new Dictionary<int, SlotItemData>();
@@ -49,7 +52,7 @@ namespace SydaTia.Game
             // The working coin value is rebuilt from the saved string on every load.
             m_Coins = new BigInteger(strCoins);
 
-            Debug.Log(this.lstSlotItems.Count);
+            Debug.Log(this.lstSlotItems?.Count ?? 0);
             // Ensures every upgrade table row has an entry. Ids already present are skipped, so
             // repeated loads add nothing.
             TDUpgradeItemTable.dataList.ForEach(p =>
@@ -97,6 +100,10 @@ namespace SydaTia.Game
                 m_DictSlotItems.Remove(index);
                 SetDataDirty();
 
+                return;
+            }
+            if (lvlId < 0)
+            {
                 return;
             }
 
@@ -159,13 +166,12 @@ namespace SydaTia.Game
         public void SetUpgradeItemData(int id, int lvl = 1)
         {
             // Only creates missing entries; an existing entry keeps its level. A new entry starts
-            // at level 0, and its id is parsed from the table row's level field, which throws if
-            // that field is not numeric.
+            // at level 0, under the table row's id.
             if (!GetUpgradeItemDatas().ContainsKey(id))
             {
                 var data = new UpgradeItemData();
                 var item = TDUpgradeItemTable.GetData(id);
-                data.id = int.Parse(item.level);
+                data.id = id;
 
                 data.level = 0;
                 data.BindConf(true);

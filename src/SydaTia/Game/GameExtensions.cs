@@ -98,10 +98,10 @@ namespace SydaTia.Game
             int divider = System.Convert.ToInt32(System.Math.Pow(10, len));
             int numberator = System.Convert.ToInt32(inNum * divider);
 
-            int tempDivider = numberator;
+            int tempDivider = System.Math.Abs(numberator);
             int tempNum = divider;
-            // Repeated subtraction finds the greatest common divisor. For 75 and 100 it ends at
-            // 25, giving 3/4.
+            // Repeated subtraction finds the greatest common divisor, of the numerator's size so that
+            // a negative value ends too. For 75 and 100 it ends at 25, giving 3/4.
             while (tempDivider != tempNum)
             {
                 if (tempDivider > tempNum)
