@@ -170,7 +170,6 @@ namespace SydaTia.Game
             if (!GetUpgradeItemDatas().ContainsKey(id))
             {
                 var data = new UpgradeItemData();
-                var item = TDUpgradeItemTable.GetData(id);
                 data.id = id;
 
                 data.level = 0;
