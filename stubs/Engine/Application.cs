@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 6): Application, Screen, PlayerPrefs (kept in persistentDataPath/PlayerPrefs.json).
+// Stand-in for the Unity engine: Application, Screen, PlayerPrefs (kept in persistentDataPath/PlayerPrefs.json).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 8): Camera, LineRenderer, ParticleSystem, CanvasGroup (no drawing: state only).
+// Stand-in for the Unity engine: Camera, LineRenderer, ParticleSystem, CanvasGroup (no drawing: state only).
 namespace UnityEngine
 {
     public class Camera : Behaviour

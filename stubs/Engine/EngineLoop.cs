@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 5): the frame loop (EngineLoop, our own name), the scene, Time, Input, Debug.
+// Stand-in for the Unity engine: the frame loop (EngineLoop, our own name), the scene, Time, Input, Debug.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

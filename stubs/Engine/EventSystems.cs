@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 10): UnityEngine.EventSystems (event data, handlers, ExecuteEvents).
+// Stand-in for the Unity engine: UnityEngine.EventSystems (event data, handlers, ExecuteEvents).
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 9): UnityEngine.Events (UnityEvent, UnityAction). Listeners are not cloned.
+// Stand-in for the Unity engine: UnityEngine.Events (UnityEvent, UnityAction). Listeners are not cloned.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events

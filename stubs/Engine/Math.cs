@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 4): Vector3, Quaternion, Mathf, Color, Random.
+// Stand-in for the Unity engine: Vector3, Quaternion, Mathf, Color, Random.
 using System;
 
 namespace UnityEngine

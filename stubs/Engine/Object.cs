@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 1): UnityEngine.Object, Instantiate (tree cloning), Destroy, plain assets, SerializeField.
+// Stand-in for the Unity engine: UnityEngine.Object, Instantiate (tree cloning), Destroy, plain assets, SerializeField.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 7): Resources.Load of JSON prefabs (.prefab), assets (.asset) and text (.txt/.bytes).
+// Stand-in for the Unity engine: Resources.Load of JSON prefabs (.prefab), assets (.asset) and text (.txt/.bytes).
 using System;
 using System.Collections;
 using System.Collections.Generic;

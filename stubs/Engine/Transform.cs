@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 3): Transform (hierarchy, local and world position, rotation, scale).
+// Stand-in for the Unity engine: Transform (hierarchy, local and world position, rotation, scale).
 using System;
 using System.Collections.Generic;
 

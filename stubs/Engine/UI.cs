@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (part 11): UnityEngine.UI components (state and events only, nothing is drawn).
+// Stand-in for the Unity engine: UnityEngine.UI components (state and events only, nothing is drawn).
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
