@@ -102,7 +102,7 @@ namespace Ixberex
         /// <param name="callback"></param>
         public void HealthCheck(Action<string> callback)
         {
-            RestClient.Request(GetRequestHelper_Get("/common/api/v1/health_check", null)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.HEALTH_CHECK, null)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -128,7 +128,7 @@ namespace Ixberex
             Get_Mission_Info.DataSend req = new Get_Mission_Info.DataSend();
             var queryBody = GetCommonQueryBody();
             queryBody.Add(req.user_id, userId);
-            RestClient.Request(GetRequestHelper_Get("/mission/api/v1/get_info", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.GET_MISSION_INFO, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -167,7 +167,7 @@ namespace Ixberex
             queryBody.Add(req.cost, cost.ToString());
             queryBody.Add(req.bonus, bonus.ToString());
             queryBody.Add(req.channel, CustomExtensions.GetSDKChannel());
-            RestClient.Request(GetRequestHelper_Get("/mission/api/v1/submit", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.MISSION_SUBMIT, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -196,7 +196,7 @@ namespace Ixberex
             queryBody.Add(req.multiple, multi.ToString());
             queryBody.Add(req.record_id, recordId);
 
-            RestClient.Request(GetRequestHelper_Get("/mission/api/v1/multiply", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.MISSION_SUBMIT_MULTIPLY, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -239,7 +239,7 @@ namespace Ixberex
             queryBody.Add(req.days, days.ToString());
             queryBody.Add(req.page_size, size.ToString());
             queryBody.Add(req.page_index, index.ToString());
-            RestClient.Request(GetRequestHelper_Get("/mission/api/v1/query", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.MISSION_QUERY, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -273,7 +273,7 @@ namespace Ixberex
             queryBody.Add(req.user_id, userId);
             queryBody.Add(req.mission_id, missionId);
             queryBody.Add(req.days, days.ToString());
-            RestClient.Request(GetRequestHelper_Get("/mission/api/v1/count", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.MISSION_COUNT, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -307,7 +307,7 @@ namespace Ixberex
             queryBody.Add(req.user_id, userId);
             queryBody.Add(req.key, key);
             queryBody.Add(req.value, val);
-            RestClient.Request(GetRequestHelper_Get("/app_login/api/v1/store_data", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.STORE_DATA, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -341,7 +341,7 @@ namespace Ixberex
             var queryBody = GetCommonQueryBody();
             queryBody.Add(req.user_id, userId);
             queryBody.Add(req.key, key);
-            RestClient.Request(GetRequestHelper_Get("/app_login/api/v1/retrieve_data", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.RETRIEVE_DATA, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -373,7 +373,7 @@ namespace Ixberex
             queryBody.Add(req.installed_ts, CustomExtensions.GetTimeStamp());
             queryBody.Add(req.initial_coin, "0");
             queryBody.Add(req.is_risky, "0");
-            RestClient.Request(GetRequestHelper_Get("/app_login/api/v1/register", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.REGISTER_GUEST, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -407,10 +407,10 @@ namespace Ixberex
             queryBody.Add(req.initial_coin, "0");
             queryBody.Add(req.is_risky, "0");
             queryBody.Add(req.channel, CustomExtensions.GetSDKChannel());
-            queryBody.Add(req.app_id, "mock_appid");
+            queryBody.Add(req.app_id, CreditDefine.MOCK_APP_ID);
             queryBody.Add(req.bind_type, social);
             queryBody.Add(req.bind_code, code);
-            RestClient.Request(GetRequestHelper_Get("/app_login/api/v1/register_by_sns", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.REGISTER_GUEST_SNS, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -440,7 +440,7 @@ namespace Ixberex
             Get_User_Info.DataSend req = new Get_User_Info.DataSend();
             var queryBody = GetCommonQueryBody();
             queryBody.Add(req.user_id, userId);
-            RestClient.Request(GetRequestHelper_Get("/app_login/api/v1/user_info", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.GET_USER_INFO, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -475,7 +475,7 @@ namespace Ixberex
             queryBody.Add(req.user_id, userId);
             queryBody.Add(req.bind_type, social);
             queryBody.Add(req.bind_code, code);
-            RestClient.Request(GetRequestHelper_Get("/app_login/api/v1/bind", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.BIND_SNS, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -503,7 +503,7 @@ namespace Ixberex
             queryBody.Add(req.user_id, userId);
             queryBody.Add(req.bind_type, social);
             queryBody.Add(req.bind_code, code);
-            RestClient.Request(GetRequestHelper_Get("/app_login/api/v1/bind_check", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.BIND_SNS_CHECK, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -533,7 +533,7 @@ namespace Ixberex
             Get_Withdraw_Info.DataSend req = new Get_Withdraw_Info.DataSend();
             var queryBody = GetCommonQueryBody();
             queryBody.Add(req.user_id, userId);
-            RestClient.Request(GetRequestHelper_Get("/withdraw/api/v1/get_info", queryBody)).Then((response) =>
+            RestClient.Request(GetRequestHelper_Get(CreditHttpApiPath.GET_WITHDRAW_INFO, queryBody)).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {
@@ -574,7 +574,7 @@ namespace Ixberex
             queryBody.Add(req.channel, CustomExtensions.GetSDKChannel());
             // The name and the ID card go in the signed body, out of the URL that proxies and servers log.
             queryBody.Add(Common_Params.sign, GetSign(queryBody));
-            RestClient.Request(GetRequestHelper_Post("/withdraw/api/v1/request_withdraw", new Hash(queryBody))).Then((response) =>
+            RestClient.Request(GetRequestHelper_Post(CreditHttpApiPath.REQUEST_WITHDRAW, new Hash(queryBody))).Then((response) =>
             {
                 if (response.StatusCode == 200 && String.IsNullOrEmpty(response.Error))
                 {

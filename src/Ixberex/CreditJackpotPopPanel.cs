@@ -37,7 +37,7 @@ namespace Ixberex
 				}
 				m_TxtPt.text = pt.ToString();
 				m_TxtMan.text = man.ToString();
-				m_Reward = (int)Mathf.Min(TDCreditConstTable.GetKeyInt("DAILY_JACKPOT_CREDIT") * 1f, pt * 1f / man);
+				m_Reward = (int)Mathf.Min(TDCreditConstTable.GetKeyInt(CreditDefine.DAILY_JACKPOT_CREDIT) * 1f, pt * 1f / man);
 				m_TxtReward.text = m_Reward.ToString();
 			}
 		}
@@ -46,7 +46,7 @@ namespace Ixberex
 		{
 			if (m_Reward > 0)
 			{
-				TSingleton<CreditServerMgr>.S.MissionSubmit("daily_bigbonus", m_Reward, 0, 1);
+				TSingleton<CreditServerMgr>.S.MissionSubmit(CreditDefine.MISSION_DAILY_BONUS, m_Reward, 0, 1);
 			}
 			CloseSelfPanel();
 		}

@@ -89,8 +89,8 @@ namespace Ixberex
 		public void ResetDailyParams()
 		{
 			isShared = false;
-			wheelData.chance = SydaTia.Game.TDCreditConstTable.GetKeyInt("DAILY_WHEEL_LIMIT");
-			bonusCount = SydaTia.Game.TDCreditConstTable.GetKeyInt("DAILY_AD_LIMIT");
+			wheelData.chance = SydaTia.Game.TDCreditConstTable.GetKeyInt(CreditDefine.DAILY_WHEEL_LIMIT);
+			bonusCount = SydaTia.Game.TDCreditConstTable.GetKeyInt(CreditDefine.DAILY_AD_LIMIT);
 			taskData.ResetTask();
 			SetDataDirty();
 		}

@@ -131,7 +131,7 @@ namespace Ixberex
 				TSingleton<EventSystem>.S.Send<CreditTaskType>(CreditTaskType.CheckAdShow);
 
 				//服务器
-				TSingleton<CreditServerMgr>.S.MissionSubmit("daily_videoreward", 0, 0, 1);
+				TSingleton<CreditServerMgr>.S.MissionSubmit(CreditDefine.MISSION_DAILY_VIDEO, 0, 0, 1);
 			}
 		}
 	}

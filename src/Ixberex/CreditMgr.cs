@@ -33,7 +33,7 @@ namespace Ixberex
         {
             m_LocalInfo = new CreditLocalInfoMgr();
 
-            if (CustomExtensions.CheckIsNewDay("Creditest_StartDate") > 0)
+            if (CustomExtensions.CheckIsNewDay(CreditDefine.SIGN_DAY_KEY) > 0)
             {
                 DataClassHandler<CreditLocalData>.data.ResetDailyParams();
             }
@@ -120,7 +120,7 @@ namespace Ixberex
         {
             SocialMgr.S.ShareTextWithURL(m_ShareTitle, m_ShareDesc, m_ShareUrl);
             DataClassHandler<CreditLocalData>.data.DoShareBonus();
-            CreditServerMgr.S.MissionSubmit("daily_share");
+            CreditServerMgr.S.MissionSubmit(CreditDefine.MISSION_DAILY_SHARE);
         }
 
 

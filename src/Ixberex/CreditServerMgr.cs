@@ -108,7 +108,7 @@ namespace Ixberex
                 return;
 
 
-            m_HttpHandler.BindSocial(appId, DataClassHandler<CreditLocalData>.data.userId, code, "wechat", HandleUserData);
+            m_HttpHandler.BindSocial(appId, DataClassHandler<CreditLocalData>.data.userId, code, CreditDefine.SOCIAL_WECHAT, HandleUserData);
         }
 
         public void GetUserInfo()
@@ -192,9 +192,9 @@ namespace Ixberex
                     {
                         switch (data.data[i].limit_type)
                         {
-                            case "global":
+                            case CreditDefine.MISSION_TYPE_GLOBAL:
                                 break;
-                            case "daily":
+                            case CreditDefine.MISSION_TYPE_DAILY:
                             default:
                                 continue;
                         }

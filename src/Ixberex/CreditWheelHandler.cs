@@ -6,7 +6,7 @@ namespace Ixberex
     {
         public void Handle(int amount, params object[] param)
         {
-            TSingleton<CreditServerMgr>.S.MissionSubmit("daily_roulette", amount);
+            TSingleton<CreditServerMgr>.S.MissionSubmit(CreditDefine.MISSION_DAILY_SPIN, amount);
         }
     }
 }

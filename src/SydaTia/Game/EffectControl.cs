@@ -182,8 +182,7 @@ namespace SydaTia.Game
             {
                 return;
             }
-            // Layer 5 is Unity's built-in UI layer.
-            go.SetAllLayer(5);
+            go.SetAllLayer(LayerDefine.LAYER_UI);
             go.AddMissingComponent<ParticleCtrller>();
             go.transform.SetParent(parent);
             go.transform.localPosition = Vector3.zero;
