@@ -20,9 +20,9 @@ namespace Ixberex
             {
                 if (DataClassHandler<CreditLocalData>.data.taskData.AttendOverDay())
                 {
-                    int attender_cost = Mathf.Max(DataClassHandler<CreditLocalData>.data.taskData.attenderNum, 1440 * RandomHelper.Range(10, 20));
+                    int numAttender = Mathf.Max(DataClassHandler<CreditLocalData>.data.taskData.attenderNum, 1440 * RandomHelper.Range(10, 20));
 
-                    UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditJackpotPopPanel, null, attender_cost*30, attender_cost * RandomHelper.Range(0.5f, 0.6f));
+                    UIMgr.S.OpenTopPanel<CreditUI>(CreditUI.CreditJackpotPopPanel, null, numAttender*30, numAttender * RandomHelper.Range(0.5f, 0.6f));
 
                     DataClassHandler<CreditLocalData>.data.taskData.ResetAttend();
                 }

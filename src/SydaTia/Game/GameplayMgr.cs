@@ -158,16 +158,16 @@ namespace SydaTia.Game
                     
                     TimeSpan span = DateTime.UtcNow - endTime;
                     // Whole seconds away, for example 300 after five minutes.
-                    int offChallengeMitue = (int)span.TotalSeconds;
+                    int offlineSeconds = (int)span.TotalSeconds;
 
-                    Log.i(offChallengeMitue);
+                    Log.i(offlineSeconds);
                     // The offline panel opens only after more than 120 seconds away and receives
                     // that seconds count.
-                    if (offChallengeMitue > 120)
+                    if (offlineSeconds > 120)
                     {
                         if(isPauseCheck)
                             PlayOffTimeInter();
-                        TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.OfflinePanel, null, offChallengeMitue);
+                        TMonoSingleton<UIMgr>.S.OpenTopPanel(UIID.OfflinePanel, null, offlineSeconds);
                     }
                 }
 

@@ -19,12 +19,12 @@ namespace SydaTia.Game
                 // Price divided by 2^(level-1), e.g. level 3 with price 400 gives 400 / 4 = 100.
                 // At level 0 or below the power is under 1 and the cast gives 0, so -1 is
                 // returned.
-                var xx = (int)Mathf.Pow(2, level - 1);
+                var divisor = (int)Mathf.Pow(2, level - 1);
 
-                if (xx == 0)
+                if (divisor == 0)
                     return -1;
                 else
-                    return BigInteger.ToInt16(BigInteger.ToInt16(GetIntPrice()) / xx);
+                    return BigInteger.ToInt16(BigInteger.ToInt16(GetIntPrice()) / divisor);
             }
         }
         TDUpgradeItem m_Conf;
