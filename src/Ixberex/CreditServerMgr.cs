@@ -218,7 +218,7 @@ namespace Ixberex
             {
                 if (data.data != null)
                 {
-                    DataClassHandler<CreditLocalData>.data.SetPtCount((BigInteger)data.data.current_coin);
+                    DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);
                     EventSystem.S.Send(CreditEventID.OnCreditMissionVerified, data.data.record.mission_id, data.data.record.id);
                 }
             }
@@ -279,7 +279,7 @@ namespace Ixberex
             {
                 if (data.data != null)
                 {
-                    DataClassHandler<CreditLocalData>.data.SetPtCount((BigInteger)data.data.current_coin);                   
+                    DataClassHandler<CreditLocalData>.data.SetPtCount(data.data.current_coin);                   
                     EventSystem.S.Send(CreditEventID.OnCreditWithdrawProgressed);
                 }
             }

@@ -30,7 +30,7 @@ namespace Ixberex
             signId++;
             passDay = GetPassDay();
             SetDataDirty();
-            TSingleton<EventSystem>.S.Send<CreditEventID>((CreditEventID.OnCreditDoSign));
+            TSingleton<EventSystem>.S.Send<CreditEventID>(CreditEventID.OnCreditDoSign);
         }
     }
 }

@@ -23,10 +23,7 @@ namespace Ixberex
 
         protected virtual void OnEventTrigger(int key, params object[] args)
         {
-            TSingleton<EventSystem>.S.Send<CreditEventID>(CreditEventID.OnCreditTaskChecked, new object[]
-            {
-                m_Recorder
-            });
+            TSingleton<EventSystem>.S.Send<CreditEventID>(CreditEventID.OnCreditTaskChecked, m_Recorder);
         }
 
         public void RegisterDataRecorder(CreditTaskRecorder r)

@@ -106,7 +106,7 @@ public class CreditWithdrawPanel : AbstractPanel
         // A picked option with no matching list item does nothing.
         if (id < DataClassHandler<CreditLocalData>.data.withdrawData.lstItems.Count)
         {
-            if (DataClassHandler<CreditLocalData>.data.GetPts() < (BigInteger)DataClassHandler<CreditLocalData>.data.withdrawData.lstItems[id].needPt)
+            if (DataClassHandler<CreditLocalData>.data.GetPts() < DataClassHandler<CreditLocalData>.data.withdrawData.lstItems[id].needPt)
             {
                 // Kills any running fade so repeated taps restart it: full colour, hold 0.5 s,
                 // then fade out over 1 s.

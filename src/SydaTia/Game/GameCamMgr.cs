@@ -108,7 +108,7 @@ namespace SydaTia.Game
             Log.e("hahaha");
             float orginRatio = 0.23834077f;
             //缩放，以最长边不变为基准
-            gameplayCamera.orthographicSize = (float)Screen.height / (float)Screen.width / orginRatio;
+            gameplayCamera.orthographicSize = (float)Screen.height / Screen.width / orginRatio;
         }
 
         public void ResetCam()
@@ -197,10 +197,9 @@ namespace SydaTia.Game
 
         public void ShakeExtraOnce( float magn = 0.1f, float rough = 5f, float fadeTime = 0.2f )
         {
-            CameraShakeInstance camshakeInstance;
             // This one-shot shake is separate from the persistent one, and fadeTime is used for
             // both fade in and fade out.
-            camshakeInstance = CameraShaker.Instance.ShakeOnce( magn, rough, fadeTime, fadeTime );
+            CameraShakeInstance camshakeInstance = CameraShaker.Instance.ShakeOnce( magn, rough, fadeTime, fadeTime );
             camshakeInstance.PositionInfluence = m_Shaker.DefaultPosInfluence;
             camshakeInstance.RotationInfluence = m_Shaker.DefaultRotInfluence;
         }

@@ -7,7 +7,7 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDAchievementType
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_Process;
 		public void Reset()
 		{
@@ -16,7 +16,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 		public string process
@@ -44,7 +44,7 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Id = (EInt)dataR.ReadInt();
+					m_Id = dataR.ReadInt();
 					break;
 				}
 				case 1:

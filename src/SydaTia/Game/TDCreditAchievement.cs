@@ -8,12 +8,12 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDCreditAchievement
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_ServerId;
-		private EInt m_TypeId = (EInt)0;
+		private EInt m_TypeId = 0;
 		private string m_QuestGoal;
-		private EInt m_PtNum = (EInt)0;
-		private EInt m_Difficulty = (EInt)0;
+		private EInt m_PtNum = 0;
+		private EInt m_Difficulty = 0;
 		private string m_Title;
 		private string m_Des;
 		public void Reset()
@@ -23,7 +23,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 		public string serverId
@@ -37,7 +37,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_TypeId;
+				return m_TypeId;
 			}
 		}
 		public string questGoal
@@ -51,14 +51,14 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_PtNum;
+				return m_PtNum;
 			}
 		}
 		public int difficulty
 		{
 			get
 			{
-				return (int)m_Difficulty;
+				return m_Difficulty;
 			}
 		}
 		public string title
@@ -93,7 +93,7 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Id = (EInt)dataR.ReadInt();
+					m_Id = dataR.ReadInt();
 					break;
 				}
 				case 1:
@@ -103,7 +103,7 @@ namespace SydaTia.Game
 				}
 				case 2:
 				{
-					m_TypeId = (EInt)dataR.ReadInt();
+					m_TypeId = dataR.ReadInt();
 					break;
 				}
 				case 3:
@@ -113,12 +113,12 @@ namespace SydaTia.Game
 				}
 				case 4:
 				{
-					m_PtNum = (EInt)dataR.ReadInt();
+					m_PtNum = dataR.ReadInt();
 					break;
 				}
 				case 5:
 				{
-					m_Difficulty = (EInt)dataR.ReadInt();
+					m_Difficulty = dataR.ReadInt();
 					break;
 				}
 				case 6:

@@ -35,14 +35,13 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDCreditAchievement.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDCreditAchievement tTDCreditAchievement;
-				tTDCreditAchievement = new TDCreditAchievement();
-				tTDCreditAchievement.ReadRow(dataStreamReader, fieldIndex);
-				OnAddRow(tTDCreditAchievement);
-				tTDCreditAchievement.Reset();
-				CompleteRowAdd(tTDCreditAchievement);
+				TDCreditAchievement tDCreditAchievement = new TDCreditAchievement();
+				tDCreditAchievement.ReadRow(dataStreamReader, fieldIndex);
+				OnAddRow(tDCreditAchievement);
+				tDCreditAchievement.Reset();
+				CompleteRowAdd(tDCreditAchievement);
 			}
-			Log.i(string.Format("Parse Success TDCreditAchievement", new object[0]), new object[0]);
+			Log.i("Parse Success TDCreditAchievement");
 		}
 		private static void OnAddRow(TDCreditAchievement memberInstance)
 		{
@@ -50,7 +49,7 @@ namespace SydaTia.Game
 			// A repeated id keeps the first row.
 			if(m_DataCache.ContainsKey(id))
 			{
-				Log.e(string.Format("Invaild,  TDCreditAchievementTable Id already exists {0}", id), new object[0]);
+				Log.e(string.Format("Invaild,  TDCreditAchievementTable Id already exists {0}", id));
 				return;
 			}
 			m_DataCache.Add(id, memberInstance);
@@ -86,7 +85,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDCreditAchievement", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDCreditAchievement", key));
 			return null;
 		}
 		/// <summary>

@@ -41,7 +41,7 @@ namespace SydaTia.Game
 				}
 				else
 				{
-					Log.e(string.Format("TDCreditConstTable {0} is not an int: {1}", pair.Key, pair.Value), new object[0]);
+					Log.e(string.Format("TDCreditConstTable {0} is not an int: {1}", pair.Key, pair.Value));
 				}
 			}
 		}
@@ -55,7 +55,7 @@ namespace SydaTia.Game
 			{
 				return value;
 			}
-			Log.w(string.Format("Can't find key {0} in TDCreditConst", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDCreditConst", key));
 			return 0;
 		}
 	}

@@ -45,7 +45,7 @@ namespace SydaTia.Game
 			}
 			catch(FormatException)
 			{
-				Log.w(string.Format("TDCreditLanguageTable {0} does not fit its args", key), new object[0]);
+				Log.w(string.Format("TDCreditLanguageTable {0} does not fit its args", key));
 				return value;
 			}
 		}

@@ -8,7 +8,7 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDCreditTask
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_QuestGoal;
 		private string m_Handler;
 		private string m_Des;
@@ -19,7 +19,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 		public string questGoal
@@ -61,7 +61,7 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Id = (EInt)dataR.ReadInt();
+					m_Id = dataR.ReadInt();
 					break;
 				}
 				case 1:

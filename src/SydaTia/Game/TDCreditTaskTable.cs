@@ -33,14 +33,13 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDCreditTask.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDCreditTask tTDCreditTask;
-				tTDCreditTask = new TDCreditTask();
-				tTDCreditTask.ReadRow(dataStreamReader, fieldIndex);
-				OnAddRow(tTDCreditTask);
-				tTDCreditTask.Reset();
-				CompleteRowAdd(tTDCreditTask);
+				TDCreditTask tDCreditTask = new TDCreditTask();
+				tDCreditTask.ReadRow(dataStreamReader, fieldIndex);
+				OnAddRow(tDCreditTask);
+				tDCreditTask.Reset();
+				CompleteRowAdd(tDCreditTask);
 			}
-			Log.i(string.Format("Parse Success TDCreditTask", new object[0]), new object[0]);
+			Log.i("Parse Success TDCreditTask");
 		}
 		private static void OnAddRow(TDCreditTask memberInstance)
 		{
@@ -48,7 +47,7 @@ namespace SydaTia.Game
 			// A repeated id keeps the first row.
 			if(m_DataCache.ContainsKey(id))
 			{
-				Log.e(string.Format("Invaild,  TDCreditTaskTable Id already exists {0}", id), new object[0]);
+				Log.e(string.Format("Invaild,  TDCreditTaskTable Id already exists {0}", id));
 				return;
 			}
 			m_DataCache.Add(id, memberInstance);
@@ -84,7 +83,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDCreditTask", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDCreditTask", key));
 			return null;
 		}
 	}

@@ -8,9 +8,9 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDCreditWheel
 	{
-		private EInt m_Id = (EInt)0;
-		private EInt m_Amount = (EInt)0;
-		private EInt m_Weight = (EInt)0;
+		private EInt m_Id = 0;
+		private EInt m_Amount = 0;
+		private EInt m_Weight = 0;
 		private string m_HandlerName = "Ixberex.CreditWheelHandler";
 		public void Reset()
 		{
@@ -19,21 +19,21 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 		public int amount
 		{
 			get
 			{
-				return (int)m_Amount;
+				return m_Amount;
 			}
 		}
 		public int weight
 		{
 			get
 			{
-				return (int)m_Weight;
+				return m_Weight;
 			}
 		}
 		public string handlerName
@@ -61,17 +61,17 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Id = (EInt)dataR.ReadInt();
+					m_Id = dataR.ReadInt();
 					break;
 				}
 				case 1:
 				{
-					m_Amount = (EInt)dataR.ReadInt();
+					m_Amount = dataR.ReadInt();
 					break;
 				}
 				case 2:
 				{
-					m_Weight = (EInt)dataR.ReadInt();
+					m_Weight = dataR.ReadInt();
 					break;
 				}
 				case 3:

@@ -33,14 +33,13 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDCreditWheel.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDCreditWheel tTDCreditWheel;
-				tTDCreditWheel = new TDCreditWheel();
-				tTDCreditWheel.ReadRow(dataStreamReader, fieldIndex);
-				OnAddRow(tTDCreditWheel);
-				tTDCreditWheel.Reset();
-				CompleteRowAdd(tTDCreditWheel);
+				TDCreditWheel tDCreditWheel = new TDCreditWheel();
+				tDCreditWheel.ReadRow(dataStreamReader, fieldIndex);
+				OnAddRow(tDCreditWheel);
+				tDCreditWheel.Reset();
+				CompleteRowAdd(tDCreditWheel);
 			}
-			Log.i(string.Format("Parse Success TDCreditWheel", new object[0]), new object[0]);
+			Log.i("Parse Success TDCreditWheel");
 		}
 		private static void OnAddRow(TDCreditWheel memberInstance)
 		{
@@ -48,7 +47,7 @@ namespace SydaTia.Game
 			// A repeated id keeps the first row.
 			if(m_DataCache.ContainsKey(id))
 			{
-				Log.e(string.Format("Invaild,  TDCreditWheelTable Id already exists {0}", id), new object[0]);
+				Log.e(string.Format("Invaild,  TDCreditWheelTable Id already exists {0}", id));
 				return;
 			}
 			m_DataCache.Add(id, memberInstance);
@@ -84,7 +83,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDCreditWheel", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDCreditWheel", key));
 			return null;
 		}
 	}

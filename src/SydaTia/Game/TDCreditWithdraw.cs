@@ -8,9 +8,9 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDCreditWithdraw
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_Cash;
-		private EInt m_NeedPt = (EInt)0;
+		private EInt m_NeedPt = 0;
 		public void Reset()
 		{
 		}
@@ -18,7 +18,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 		public string cash
@@ -32,7 +32,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_NeedPt;
+				return m_NeedPt;
 			}
 		}
 		/// <summary>
@@ -53,7 +53,7 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Id = (EInt)dataR.ReadInt();
+					m_Id = dataR.ReadInt();
 					break;
 				}
 				case 1:
@@ -63,7 +63,7 @@ namespace SydaTia.Game
 				}
 				case 2:
 				{
-					m_NeedPt = (EInt)dataR.ReadInt();
+					m_NeedPt = dataR.ReadInt();
 					break;
 				}
 				}

@@ -33,14 +33,13 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDCreditWithdraw.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDCreditWithdraw tTDCreditWithdraw;
-				tTDCreditWithdraw = new TDCreditWithdraw();
-				tTDCreditWithdraw.ReadRow(dataStreamReader, fieldIndex);
-				OnAddRow(tTDCreditWithdraw);
-				tTDCreditWithdraw.Reset();
-				CompleteRowAdd(tTDCreditWithdraw);
+				TDCreditWithdraw tDCreditWithdraw = new TDCreditWithdraw();
+				tDCreditWithdraw.ReadRow(dataStreamReader, fieldIndex);
+				OnAddRow(tDCreditWithdraw);
+				tDCreditWithdraw.Reset();
+				CompleteRowAdd(tDCreditWithdraw);
 			}
-			Log.i(string.Format("Parse Success TDCreditWithdraw", new object[0]), new object[0]);
+			Log.i("Parse Success TDCreditWithdraw");
 		}
 		private static void OnAddRow(TDCreditWithdraw memberInstance)
 		{
@@ -48,7 +47,7 @@ namespace SydaTia.Game
 			// A repeated id keeps the first row.
 			if(m_DataCache.ContainsKey(id))
 			{
-				Log.e(string.Format("Invaild,  TDCreditWithdrawTable Id already exists {0}", id), new object[0]);
+				Log.e(string.Format("Invaild,  TDCreditWithdrawTable Id already exists {0}", id));
 				return;
 			}
 			m_DataCache.Add(id, memberInstance);
@@ -84,7 +83,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDCreditWithdraw", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDCreditWithdraw", key));
 			return null;
 		}
 	}

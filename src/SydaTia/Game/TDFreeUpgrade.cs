@@ -7,9 +7,9 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDFreeUpgrade
 	{
-		private EInt m_Minus_level = (EInt)0;
-		private EInt m_Added_level = (EInt)0;
-		private EInt m_Rate = (EInt)0;
+		private EInt m_Minus_level = 0;
+		private EInt m_Added_level = 0;
+		private EInt m_Rate = 0;
 		public void Reset()
 		{
 		}
@@ -17,21 +17,21 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Minus_level;
+				return m_Minus_level;
 			}
 		}
 		public int added_level
 		{
 			get
 			{
-				return (int)m_Added_level;
+				return m_Added_level;
 			}
 		}
 		public int rate
 		{
 			get
 			{
-				return (int)m_Rate;
+				return m_Rate;
 			}
 		}
 		/// <summary>
@@ -51,17 +51,17 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Minus_level = (EInt)dataR.ReadInt();
+					m_Minus_level = dataR.ReadInt();
 					break;
 				}
 				case 1:
 				{
-					m_Added_level = (EInt)dataR.ReadInt();
+					m_Added_level = dataR.ReadInt();
 					break;
 				}
 				case 2:
 				{
-					m_Rate = (EInt)dataR.ReadInt();
+					m_Rate = dataR.ReadInt();
 					break;
 				}
 				}

@@ -35,8 +35,7 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDFreeUpgrade.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDFreeUpgrade tDFreeUpgrade;
-				tDFreeUpgrade = new TDFreeUpgrade();
+				TDFreeUpgrade tDFreeUpgrade = new TDFreeUpgrade();
 				tDFreeUpgrade.ReadRow(dataStreamReader, fieldIndex);
 				OnAddRow(tDFreeUpgrade);
 				// Reset and CompleteRowAdd are empty and run only after the row is already stored.
@@ -44,7 +43,7 @@ namespace SydaTia.Game
 				CompleteRowAdd(tDFreeUpgrade);
 			}
 			// Logged even when duplicate rows were dropped.
-			Log.i(string.Format("Parse Success TDFreeUpgrade", new object[0]), new object[0]);
+			Log.i("Parse Success TDFreeUpgrade");
 		}
 		private static void OnAddRow(TDFreeUpgrade memberInstance)
 		{
@@ -53,7 +52,7 @@ namespace SydaTia.Game
 			// collections, so count can be below rowCount.
 			if(m_DataCache.ContainsKey(minus_level))
 			{
-				Log.e(string.Format("Invaild,  TDFreeUpgradeTable Id already exists {0}", minus_level), new object[0]);
+				Log.e(string.Format("Invaild,  TDFreeUpgradeTable Id already exists {0}", minus_level));
 				return;
 			}
 			m_DataCache.Add(minus_level, memberInstance);
@@ -89,7 +88,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDFreeUpgrade", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDFreeUpgrade", key));
 			return null;
 		}
 	}

@@ -8,11 +8,11 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDPlayerGrade
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_GradeName;
 		private string m_NeedExp;
-		private EInt m_DiamondTime = (EInt)0;
-		private EFloat m_DiamondRate = (EFloat)0f;
+		private EInt m_DiamondTime = 0;
+		private EFloat m_DiamondRate = 0f;
 		public void Reset()
 		{
 		}
@@ -20,7 +20,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 		public string gradeName
@@ -41,14 +41,14 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_DiamondTime;
+				return m_DiamondTime;
 			}
 		}
 		public float diamondRate
 		{
 			get
 			{
-				return (float)m_DiamondRate;
+				return m_DiamondRate;
 			}
 		}
 		/// <summary>
@@ -69,7 +69,7 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Id = (EInt)dataR.ReadInt();
+					m_Id = dataR.ReadInt();
 					break;
 				}
 				case 1:
@@ -84,12 +84,12 @@ namespace SydaTia.Game
 				}
 				case 3:
 				{
-					m_DiamondTime = (EInt)dataR.ReadInt();
+					m_DiamondTime = dataR.ReadInt();
 					break;
 				}
 				case 4:
 				{
-					m_DiamondRate = (EFloat)dataR.ReadFloat();
+					m_DiamondRate = dataR.ReadFloat();
 					break;
 				}
 				}

@@ -33,15 +33,14 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDPlayerGrade.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDPlayerGrade tDPlayerGrade;
-				tDPlayerGrade = new TDPlayerGrade();
+				TDPlayerGrade tDPlayerGrade = new TDPlayerGrade();
 				tDPlayerGrade.ReadRow(dataStreamReader, fieldIndex);
 				OnAddRow(tDPlayerGrade);
 				tDPlayerGrade.Reset();
 				CompleteRowAdd(tDPlayerGrade);
 			}
 			// Logged even if duplicates were dropped.
-			Log.i(string.Format("Parse Success TDPlayerGrade", new object[0]), new object[0]);
+			Log.i("Parse Success TDPlayerGrade");
 		}
 		private static void OnAddRow(TDPlayerGrade memberInstance)
 		{
@@ -50,7 +49,7 @@ namespace SydaTia.Game
 			// the list.
 			if(m_DataCache.ContainsKey(id))
 			{
-				Log.e(string.Format("Invaild,  TDPlayerGradeTable Id already exists {0}", id), new object[0]);
+				Log.e(string.Format("Invaild,  TDPlayerGradeTable Id already exists {0}", id));
 				return;
 			}
 			m_DataCache.Add(id, memberInstance);
@@ -86,7 +85,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDPlayerGrade", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDPlayerGrade", key));
 			return null;
 		}
 	}

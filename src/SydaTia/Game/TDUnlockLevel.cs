@@ -7,10 +7,10 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDUnlockLevel
 	{
-		private EInt m_Level_high = (EInt)0;
-		private EInt m_Level_main = (EInt)0;
-		private EInt m_Level_Buy_Cash = (EInt)0;
-		private EInt m_Level_Buy_Star = (EInt)0;
+		private EInt m_Level_high = 0;
+		private EInt m_Level_main = 0;
+		private EInt m_Level_Buy_Cash = 0;
+		private EInt m_Level_Buy_Star = 0;
 		public void Reset()
 		{
 		}
@@ -18,28 +18,28 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Level_high;
+				return m_Level_high;
 			}
 		}
 		public int level_main
 		{
 			get
 			{
-				return (int)m_Level_main;
+				return m_Level_main;
 			}
 		}
 		public int level_Buy_Cash
 		{
 			get
 			{
-				return (int)m_Level_Buy_Cash;
+				return m_Level_Buy_Cash;
 			}
 		}
 		public int level_Buy_Star
 		{
 			get
 			{
-				return (int)m_Level_Buy_Star;
+				return m_Level_Buy_Star;
 			}
 		}
 		/// <summary>
@@ -59,22 +59,22 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Level_high = (EInt)dataR.ReadInt();
+					m_Level_high = dataR.ReadInt();
 					break;
 				}
 				case 1:
 				{
-					m_Level_main = (EInt)dataR.ReadInt();
+					m_Level_main = dataR.ReadInt();
 					break;
 				}
 				case 2:
 				{
-					m_Level_Buy_Cash = (EInt)dataR.ReadInt();
+					m_Level_Buy_Cash = dataR.ReadInt();
 					break;
 				}
 				case 3:
 				{
-					m_Level_Buy_Star = (EInt)dataR.ReadInt();
+					m_Level_Buy_Star = dataR.ReadInt();
 					break;
 				}
 				}

@@ -33,15 +33,14 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDUnlockLevel.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDUnlockLevel tDUnlockLevel;
-				tDUnlockLevel = new TDUnlockLevel();
+				TDUnlockLevel tDUnlockLevel = new TDUnlockLevel();
 				tDUnlockLevel.ReadRow(dataStreamReader, fieldIndex);
 				OnAddRow(tDUnlockLevel);
 				tDUnlockLevel.Reset();
 				// Empty here, and it runs after the row is stored.
 				CompleteRowAdd(tDUnlockLevel);
 			}
-			Log.i(string.Format("Parse Success TDUnlockLevel", new object[0]), new object[0]);
+			Log.i("Parse Success TDUnlockLevel");
 		}
 		private static void OnAddRow(TDUnlockLevel memberInstance)
 		{
@@ -50,7 +49,7 @@ namespace SydaTia.Game
 			// collections, so count can fall below rowCount.
 			if(m_DataCache.ContainsKey(level_high))
 			{
-				Log.e(string.Format("Invaild,  TDUnlockLevelTable Id already exists {0}", level_high), new object[0]);
+				Log.e(string.Format("Invaild,  TDUnlockLevelTable Id already exists {0}", level_high));
 				return;
 			}
 			m_DataCache.Add(level_high, memberInstance);
@@ -86,7 +85,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDUnlockLevel", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDUnlockLevel", key));
 			return null;
 		}
 	}

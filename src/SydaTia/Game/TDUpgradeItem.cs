@@ -8,15 +8,15 @@ namespace SydaTia.Game
 	/// </summary>
 	public class TDUpgradeItem
 	{
-		private EInt m_Id = (EInt)0;
+		private EInt m_Id = 0;
 		private string m_Level;
 		private string m_Name;
 		private string m_Icon;
 		private string m_Profit;
 		private string m_PriceInit;
-		private EFloat m_PriceRate = (EFloat)0f;
+		private EFloat m_PriceRate = 0f;
 		private string m_PriceRecycle;
-		private EInt m_UnlockPrize = (EInt)0;
+		private EInt m_UnlockPrize = 0;
 		private string m_Handler;
 		private string m_ButtonUpdater;
 		public void Reset()
@@ -26,7 +26,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_Id;
+				return m_Id;
 			}
 		}
 		public string level
@@ -68,7 +68,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (float)m_PriceRate;
+				return m_PriceRate;
 			}
 		}
 		public string priceRecycle
@@ -82,7 +82,7 @@ namespace SydaTia.Game
 		{
 			get
 			{
-				return (int)m_UnlockPrize;
+				return m_UnlockPrize;
 			}
 		}
 		public string handler
@@ -117,7 +117,7 @@ namespace SydaTia.Game
 				{
 				case 0:
 				{
-					m_Id = (EInt)dataR.ReadInt();
+					m_Id = dataR.ReadInt();
 					break;
 				}
 				case 1:
@@ -147,7 +147,7 @@ namespace SydaTia.Game
 				}
 				case 6:
 				{
-					m_PriceRate = (EFloat)dataR.ReadFloat();
+					m_PriceRate = dataR.ReadFloat();
 					break;
 				}
 				case 7:
@@ -157,7 +157,7 @@ namespace SydaTia.Game
 				}
 				case 8:
 				{
-					m_UnlockPrize = (EInt)dataR.ReadInt();
+					m_UnlockPrize = dataR.ReadInt();
 					break;
 				}
 				case 9:

@@ -33,15 +33,14 @@ namespace SydaTia.Game
 			int[] fieldIndex = dataStreamReader.GetFieldIndex(TDUpgradeItem.GetFieldHeadIndex());
 			for(int i = 0; i < rowCount; i++)
 			{
-				TDUpgradeItem tDUpgradeItem;
-				tDUpgradeItem = new TDUpgradeItem();
+				TDUpgradeItem tDUpgradeItem = new TDUpgradeItem();
 				tDUpgradeItem.ReadRow(dataStreamReader, fieldIndex);
 				OnAddRow(tDUpgradeItem);
 				tDUpgradeItem.Reset();
 				CompleteRowAdd(tDUpgradeItem);
 			}
 			// Logged even when duplicate ids were dropped.
-			Log.i(string.Format("Parse Success TDUpgradeItem", new object[0]), new object[0]);
+			Log.i("Parse Success TDUpgradeItem");
 		}
 		private static void OnAddRow(TDUpgradeItem memberInstance)
 		{
@@ -50,7 +49,7 @@ namespace SydaTia.Game
 			// count can be below rowCount.
 			if(m_DataCache.ContainsKey(id))
 			{
-				Log.e(string.Format("Invaild,  TDUpgradeItemTable Id already exists {0}", id), new object[0]);
+				Log.e(string.Format("Invaild,  TDUpgradeItemTable Id already exists {0}", id));
 				return;
 			}
 			m_DataCache.Add(id, memberInstance);
@@ -86,7 +85,7 @@ namespace SydaTia.Game
 			{
 				return m_DataCache[key];
 			}
-			Log.w(string.Format("Can't find key {0} in TDUpgradeItem", key), new object[0]);
+			Log.w(string.Format("Can't find key {0} in TDUpgradeItem", key));
 			return null;
 		}
 	}
